@@ -83,3 +83,32 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- Discuss
+-- A topic is published when written; its author toggles IsPublished.
+CREATE TABLE IF NOT EXISTS Topic (
+    TopicId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    Title TEXT NOT NULL,
+    IsPublished INTEGER NOT NULL DEFAULT 1,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+-- CommentType: 1 text, 2 audio, 3 video, 4 image.
+CREATE TABLE IF NOT EXISTS TopicComment (
+    CommentId INTEGER PRIMARY KEY AUTOINCREMENT,
+    TopicId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    CommentType INTEGER NOT NULL,
+    CommentText TEXT,
+    MediaURL TEXT,
+    UserTimeStamp INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS TopicLike (
+    TopicId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (TopicId, UserId)
+);

@@ -1,0 +1,7 @@
+namespace PrivoRo.DataAccessLayer.Common
+{
+    public enum ResultsStatus
+    {
+        CustomError = 0
+    }
+}
