@@ -83,3 +83,47 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- Space
+-- A space is at one of its owner's addresses (UserLocation); new spaces are unpublished.
+CREATE TABLE IF NOT EXISTS Space (
+    SpaceId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    LocationId INTEGER NOT NULL,
+    Title TEXT NOT NULL,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+-- The 16 rents of a space, RentIndex 0-15 in the order they were given.
+CREATE TABLE IF NOT EXISTS SpaceRent (
+    SpaceId INTEGER NOT NULL,
+    RentIndex INTEGER NOT NULL,
+    Rent REAL NOT NULL,
+    CurrencyId INTEGER NOT NULL,
+    PRIMARY KEY (SpaceId, RentIndex)
+);
+CREATE TABLE IF NOT EXISTS SpaceFavourite (
+    FavouriteId INTEGER PRIMARY KEY AUTOINCREMENT,
+    SpaceId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (SpaceId, UserId)
+);
+-- A visit appointment UserId asked for; the contacts are the visitor's UserContact rows (0 = none).
+CREATE TABLE IF NOT EXISTS SpaceMeeting (
+    MeetingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    SpaceId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    ScheduleDate INTEGER NOT NULL,
+    EmailContactId INTEGER NOT NULL DEFAULT 0,
+    PhoneContactId INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TRIGGER IF NOT EXISTS SpaceDeleted AFTER DELETE ON Space
+BEGIN
+    DELETE FROM SpaceRent WHERE SpaceId = old.SpaceId;
+    DELETE FROM SpaceFavourite WHERE SpaceId = old.SpaceId;
+    DELETE FROM SpaceMeeting WHERE SpaceId = old.SpaceId;
+END;
