@@ -83,3 +83,39 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- Media
+CREATE TABLE IF NOT EXISTS Media (MediaId INTEGER PRIMARY KEY AUTOINCREMENT, UserId INTEGER NOT NULL, Module INTEGER NOT NULL, ModuleId INTEGER NOT NULL, TypeOfMedia INTEGER NOT NULL, MediaURL TEXT, MediaURL_S TEXT, MediaURL_T TEXT, CreatedOn INTEGER NOT NULL);
+
+-- Band
+CREATE TABLE IF NOT EXISTS BandCategory (CategoryId INTEGER PRIMARY KEY, CategoryName TEXT NOT NULL);
+CREATE TABLE IF NOT EXISTS BandSubCategory (SubCategoryId INTEGER PRIMARY KEY, CategoryId INTEGER NOT NULL, SubCategoryName TEXT NOT NULL);
+INSERT OR IGNORE INTO BandCategory VALUES (1, 'Rock'), (2, 'Jazz'), (3, 'Pop'), (4, 'Electronic');
+INSERT OR IGNORE INTO BandSubCategory VALUES (1, 1, 'Hard Rock'), (2, 1, 'Punk'), (3, 1, 'Indie'), (4, 2, 'Swing'), (5, 2, 'Bebop'),
+    (6, 2, 'Fusion'), (7, 3, 'Synth Pop'), (8, 3, 'Dance Pop'), (9, 4, 'House'), (10, 4, 'Techno');
+-- UserId is the owner; the owner is also a member (BandMember) from the band's creation on.
+CREATE TABLE IF NOT EXISTS Band (
+    BandId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    CategoryId INTEGER NOT NULL,
+    SubCategoryId INTEGER NOT NULL DEFAULT 0,
+    BandTitle TEXT NOT NULL,
+    Description TEXT,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS BandMember (
+    BandId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (BandId, UserId)
+);
+CREATE TABLE IF NOT EXISTS BandFavorite (
+    FavoriteId INTEGER PRIMARY KEY AUTOINCREMENT,
+    BandId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (BandId, UserId)
+);
