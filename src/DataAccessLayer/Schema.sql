@@ -83,3 +83,48 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- QRCodeAlbum: albums (a lookup list; AlbumCode is the content of the album's QR code), the users' favourite
+-- albums, the NFC song cards by chip UID and the album each card is linked to (one a card).
+CREATE TABLE IF NOT EXISTS Album (
+    AlbumId INTEGER PRIMARY KEY,
+    AlbumCode TEXT NOT NULL UNIQUE,
+    HashKey TEXT NOT NULL UNIQUE,
+    AlbumTitle TEXT NOT NULL,
+    ArtistName TEXT NOT NULL
+);
+CREATE TABLE IF NOT EXISTS FavoriteAlbum (
+    UserId INTEGER NOT NULL,
+    AlbumId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (UserId, AlbumId)
+);
+CREATE TABLE IF NOT EXISTS SongCard (
+    SongCardId INTEGER PRIMARY KEY AUTOINCREMENT,
+    NFCUID TEXT NOT NULL UNIQUE,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS NFCAlbumLink (
+    NFCAlbumLinkId INTEGER PRIMARY KEY AUTOINCREMENT,
+    SongCardId INTEGER NOT NULL UNIQUE,
+    AlbumId INTEGER NOT NULL,
+    LinkHashKey TEXT NOT NULL,
+    CreatedOn INTEGER NOT NULL
+);
+INSERT OR IGNORE INTO Album VALUES
+    (1, 'PRA-0001', '45e71d7f9b958f4666f15db768facda6', 'Night Rehearsal', 'The Cluj Quartet'),
+    (2, 'PRA-0002', '29c459559677060c8238d00837a46294', 'Somes Blues', 'Ana Pop'),
+    (3, 'PRA-0003', '37e3a8880179ccc754a76a3fd2a46ea3', 'Room Nine Sessions', 'Bucharest Brass');
+
+-- OffenceData: content reported by a user (UserId) other than its owner; ModuleType in the CMModules numbering.
+CREATE TABLE IF NOT EXISTS ReportedData (
+    ReportId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    ModuleType INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL,
+    ModuleOwnerId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (UserId, ModuleType, ModuleId)
+);
