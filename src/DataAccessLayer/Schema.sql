@@ -83,3 +83,34 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- ForSale
+CREATE TABLE IF NOT EXISTS ForSaleCategory (CategoryId INTEGER PRIMARY KEY, CategoryName TEXT NOT NULL);
+CREATE TABLE IF NOT EXISTS ForSaleSubCategory (SubCategoryId INTEGER PRIMARY KEY, CategoryId INTEGER NOT NULL, SubCategoryName TEXT NOT NULL);
+INSERT OR IGNORE INTO ForSaleCategory VALUES (1, 'Instruments'), (2, 'Audio'), (3, 'Accessories');
+INSERT OR IGNORE INTO ForSaleSubCategory VALUES (1, 1, 'Guitars'), (2, 1, 'Keyboards'), (3, 1, 'Drums'), (4, 1, 'Wind instruments'),
+    (5, 2, 'Amplifiers'), (6, 2, 'Microphones'), (7, 2, 'Mixers'), (8, 2, 'Speakers'),
+    (9, 3, 'Cables'), (10, 3, 'Cases'), (11, 3, 'Stands');
+-- UserId is the seller, LocationId one of the seller's UserLocation rows; new items start unpublished.
+CREATE TABLE IF NOT EXISTS Equipment (
+    EquipmentId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    CategoryId INTEGER NOT NULL,
+    SubCategoryId INTEGER NOT NULL DEFAULT 0,
+    LocationId INTEGER NOT NULL,
+    Title TEXT NOT NULL,
+    Description TEXT,
+    EquipmentPrice REAL NOT NULL,
+    CurrencyId INTEGER NOT NULL,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS EquipmentFavourite (
+    FavouriteId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    EquipmentId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (UserId, EquipmentId)
+);
