@@ -5,3 +5,7 @@ namespace PrivoRo.Models.Account.Login { }
 namespace PrivoRo.Models.Notifications { }
 namespace PrivoRo.Models.Forum.Forum { }
 namespace PrivoRo.Models.Calender { }
+namespace PrivoRo.Models.Paymentgateway { }
+namespace PrivoRo.Models.Login { }
+namespace PrivoRo.Utilities.Logger { }
+namespace PrivoRo.Utilities.ErrorHandler { }

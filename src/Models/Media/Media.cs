@@ -12,4 +12,12 @@ namespace PrivoRo.Models.Media
         public string MediaURL_S { get; set; }
         public string MediaURL_T { get; set; }
     }
+
+    public class UploadMediaResult
+    {
+        public bool Result { get; set; }
+        public string MediaURL { get; set; }
+        public string MediaURL_S { get; set; }
+        public string MediaURL_T { get; set; }
+    }
 }
