@@ -83,3 +83,22 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- Read
+CREATE TABLE IF NOT EXISTS Article (
+    ArticleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    ArticleTitle TEXT NOT NULL,
+    Description TEXT NOT NULL,
+    IsPublished INTEGER NOT NULL DEFAULT 1,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS FavoriteArticle (
+    FavoriteId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    ArticleId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (UserId, ArticleId)
+);
