@@ -83,3 +83,78 @@ CREATE TABLE IF NOT EXISTS Notification (
     IsSeen INTEGER NOT NULL DEFAULT 0,
     CreatedOn INTEGER NOT NULL
 );
+
+-- Learn
+CREATE TABLE IF NOT EXISTS LearnCategory (CategoryId INTEGER PRIMARY KEY, CategoryName TEXT NOT NULL);
+CREATE TABLE IF NOT EXISTS LearnSubCategory (SubCategoryId INTEGER PRIMARY KEY, CategoryId INTEGER NOT NULL, SubCategoryName TEXT NOT NULL);
+INSERT OR IGNORE INTO LearnCategory VALUES (1, 'Instruments'), (2, 'Voice'), (3, 'Theory'), (4, 'Production');
+INSERT OR IGNORE INTO LearnSubCategory VALUES (1, 1, 'Guitar'), (2, 1, 'Piano'), (3, 1, 'Drums'), (4, 1, 'Violin'), (5, 2, 'Singing'),
+    (6, 2, 'Choir'), (7, 3, 'Harmony'), (8, 3, 'Composition'), (9, 4, 'Recording'), (10, 4, 'Mixing');
+CREATE TABLE IF NOT EXISTS TeacherProfile (
+    TeacherProfileId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL UNIQUE,
+    TeacherName TEXT,
+    ExpertiseId INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+-- A student's (UserId) request to a teacher for a private lesson.
+CREATE TABLE IF NOT EXISTS PrivateLessonRequest (
+    PrivateLessonRequestId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    TeacherUserId INTEGER NOT NULL,
+    CategoryIds TEXT NOT NULL,
+    ExpertiseId INTEGER NOT NULL,
+    Message TEXT NOT NULL,
+    UserTimeStamp INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+-- UserId is the teacher who owns the lesson.
+CREATE TABLE IF NOT EXISTS Lesson (
+    LessonId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    LessonName TEXT,
+    CategoryId INTEGER NOT NULL DEFAULT 0,
+    LevelId INTEGER NOT NULL DEFAULT 0,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+-- A series of a lesson: its dates and times of day as given.
+CREATE TABLE IF NOT EXISTS LessonSeries (
+    SeriesId INTEGER PRIMARY KEY AUTOINCREMENT,
+    LessonId INTEGER NOT NULL,
+    SeriesName TEXT,
+    StartDate TEXT,
+    EndDate TEXT,
+    TimingFrom TEXT,
+    TimingEnd TEXT,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+-- Who joined a series. Status: 1 approved, 2 pending, 3 rejected (SeriesStudentRequestStatus); RequestedBy made the pending request.
+CREATE TABLE IF NOT EXISTS SeriesStudent (
+    SeriesStudentId INTEGER PRIMARY KEY AUTOINCREMENT,
+    SeriesId INTEGER NOT NULL,
+    StudentUserId INTEGER NOT NULL,
+    Status INTEGER NOT NULL,
+    RequestedBy INTEGER NOT NULL,
+    IsCompleted INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (SeriesId, StudentUserId)
+);
+-- A task the teacher UserId gives one student (AssignToId) of a series; Comment is the student's reply.
+CREATE TABLE IF NOT EXISTS LearnTask (
+    TaskId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    LessonId INTEGER NOT NULL,
+    SeriesId INTEGER NOT NULL,
+    AssignToId INTEGER NOT NULL,
+    Title TEXT NOT NULL,
+    Comment TEXT,
+    IsClosed INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    ReplyIPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    SubmittedOn INTEGER NOT NULL DEFAULT 0
+);

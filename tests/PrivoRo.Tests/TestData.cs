@@ -55,7 +55,7 @@ namespace PrivoRo.Tests
         /// <summary>The text of the last mail to the address, soft line breaks and =3D of quoted-printable undone.</summary>
         public static string LastMailTo(string Address)
         {
-            string _Mail = Directory.GetFiles("mail", "*.eml").Select(File.ReadAllText).Last(m => m.Contains("To: " + Address));
+            string _Mail = Directory.GetFiles("mail", "*.eml").OrderBy(f => File.GetLastWriteTimeUtc(f)).Select(File.ReadAllText).Last(m => m.Contains("To: " + Address));
             return _Mail.Replace("=\r\n", string.Empty).Replace("=3D", "=");
         }
 
