@@ -268,3 +268,32 @@ CREATE TABLE IF NOT EXISTS EquipmentFavourite (
     CreatedOn INTEGER NOT NULL,
     UNIQUE (UserId, EquipmentId)
 );
+
+-- Play
+-- A performance owned by UserId; a band's when ModuleType is 1 (ModuleTypes.Band), ModuleId then being the BandId, and
+-- managed by the band's members too. New performances are unpublished.
+CREATE TABLE IF NOT EXISTS Performance (
+    PlayId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    ModuleType INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL DEFAULT 0,
+    Title TEXT NOT NULL,
+    DateRangeStart INTEGER NOT NULL,
+    DateRangeEnd INTEGER NOT NULL,
+    StartTime INTEGER NOT NULL,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+-- One interest of a user in a performance, of the InterestType the user gave.
+CREATE TABLE IF NOT EXISTS PerformanceInterest (
+    InterestId INTEGER PRIMARY KEY AUTOINCREMENT,
+    PlayId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    InterestType INTEGER NOT NULL,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (PlayId, UserId)
+);
+CREATE TRIGGER IF NOT EXISTS PerformanceDeleted AFTER DELETE ON Performance
+BEGIN
+    DELETE FROM PerformanceInterest WHERE PlayId = old.PlayId;
+END;
