@@ -268,3 +268,77 @@ CREATE TABLE IF NOT EXISTS EquipmentFavourite (
     CreatedOn INTEGER NOT NULL,
     UNIQUE (UserId, EquipmentId)
 );
+
+-- Patronage
+-- The artist profile of a band (one a band), owned by the band's owner (UserId); new profiles are unpublished
+-- with every feature on. ImageURL and BannerURL are uploaded files (ArtistProfileMediaUpdate Type 1 and 2).
+CREATE TABLE IF NOT EXISTS ArtistProfile (
+    ArtistProfileId INTEGER PRIMARY KEY AUTOINCREMENT,
+    BandId INTEGER NOT NULL UNIQUE,
+    UserId INTEGER NOT NULL,
+    Description TEXT,
+    ImageURL TEXT,
+    BannerURL TEXT,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    DonationEnabled INTEGER NOT NULL DEFAULT 1,
+    MessageEnabled INTEGER NOT NULL DEFAULT 1,
+    MemberRequestEnabled INTEGER NOT NULL DEFAULT 1,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS ArtistFollow (
+    ArtistProfileId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (ArtistProfileId, UserId)
+);
+-- The caller's last visit of a profile (a newer visit replaces the row, so rowid orders them).
+CREATE TABLE IF NOT EXISTS ArtistProfileVisit (
+    UserId INTEGER NOT NULL,
+    ArtistProfileId INTEGER NOT NULL,
+    VisitedOn INTEGER NOT NULL,
+    PRIMARY KEY (UserId, ArtistProfileId)
+);
+-- A conversation UserId opened with ArtistUserId, a member of the profile's band.
+CREATE TABLE IF NOT EXISTS ArtistMessageWindow (
+    WindowId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArtistProfileId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    ArtistUserId INTEGER NOT NULL,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (ArtistProfileId, UserId, ArtistUserId)
+);
+-- AmountPerMonth is LutePerMonth / 10; a deleted plan stays (IsDeleted 1) for the subscriptions that name it.
+CREATE TABLE IF NOT EXISTS DonationPlan (
+    DonationPlanId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArtistProfileId INTEGER NOT NULL,
+    Title TEXT NOT NULL,
+    Description TEXT,
+    MinMonthSupport INTEGER NOT NULL,
+    LutePerMonth REAL NOT NULL,
+    AmountPerMonth REAL NOT NULL,
+    IsDeleted INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+-- A patron's (UserId) subscription to a plan. Status 1 pending: the payment site, not this code, settles it.
+CREATE TABLE IF NOT EXISTS DonationSubscription (
+    SubscriptionId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    DonationPlanId INTEGER NOT NULL,
+    ArtistProfileId INTEGER NOT NULL,
+    StartDate INTEGER NOT NULL,
+    EndDate INTEGER NOT NULL,
+    BookingCode TEXT NOT NULL UNIQUE,
+    Status INTEGER NOT NULL DEFAULT 1,
+    CreatedOn INTEGER NOT NULL
+);
+-- UserId asks to join the profile's band. Status 1 pending, 2 accepted (UserId joins BandMember), 3 declined.
+CREATE TABLE IF NOT EXISTS ArtistMemberRequest (
+    ArtistProfileId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    Skills TEXT NOT NULL,
+    Description TEXT,
+    BandMemberSince INTEGER NOT NULL,
+    Status INTEGER NOT NULL DEFAULT 1,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (ArtistProfileId, UserId)
+);
