@@ -158,7 +158,7 @@ BEGIN
 END;
 
 -- Media
-CREATE TABLE IF NOT EXISTS Media (MediaId INTEGER PRIMARY KEY AUTOINCREMENT, UserId INTEGER NOT NULL, Module INTEGER NOT NULL, ModuleId INTEGER NOT NULL, TypeOfMedia INTEGER NOT NULL, MediaURL TEXT, MediaURL_S TEXT, MediaURL_T TEXT, CreatedOn INTEGER NOT NULL);
+CREATE TABLE IF NOT EXISTS Media (MediaId INTEGER PRIMARY KEY AUTOINCREMENT, UserId INTEGER NOT NULL, Module INTEGER NOT NULL, ModuleId INTEGER NOT NULL, TypeOfMedia INTEGER NOT NULL, MediaURL TEXT, MediaURL_S TEXT, MediaURL_T TEXT, IPAddress TEXT, CreatedOn INTEGER NOT NULL);
 
 -- Band
 CREATE TABLE IF NOT EXISTS BandCategory (CategoryId INTEGER PRIMARY KEY, CategoryName TEXT NOT NULL);
@@ -267,4 +267,82 @@ CREATE TABLE IF NOT EXISTS EquipmentFavourite (
     IPAddress TEXT,
     CreatedOn INTEGER NOT NULL,
     UNIQUE (UserId, EquipmentId)
+);
+
+-- SocialMedia: the SoundCloud tracks and YouTube videos a user links to a module (Module in the CMModules numbering).
+CREATE TABLE IF NOT EXISTS SoundCloudTrack (
+    TrackId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    Module INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL,
+    SoundCloudTrackId TEXT NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS YouTubeVideo (
+    VideoId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    Module INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL,
+    YouTubeVideoId TEXT NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+
+-- Record
+CREATE TABLE IF NOT EXISTS ProducerServiceMaster (ServiceId INTEGER PRIMARY KEY, ServiceName TEXT NOT NULL);
+INSERT OR IGNORE INTO ProducerServiceMaster VALUES (1, 'Recording'), (2, 'Mixing'), (3, 'Mastering'), (4, 'Arrangement'), (5, 'Beat making');
+-- One profile a user (UserId the owner); LocationId is one of the owner's UserLocation rows, ContactEmailId and
+-- ContactPhoneId the owner's UserContact rows of type 1 and 2 (0 = none).
+CREATE TABLE IF NOT EXISTS Producer (
+    ProducerId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL UNIQUE,
+    CompanyName TEXT,
+    LocationId INTEGER NOT NULL,
+    ContactEmailId INTEGER NOT NULL DEFAULT 0,
+    ContactPhoneId INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+-- A master service (ServiceId) or, with ServiceId 0, a service of its own title; new services are unpublished.
+-- Others see a producer once one of its services is published.
+CREATE TABLE IF NOT EXISTS ProducerService (
+    ProducerServiceId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProducerId INTEGER NOT NULL,
+    ServiceId INTEGER NOT NULL DEFAULT 0,
+    ServiceTitle TEXT,
+    IsPublished INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS ProducerFavourite (
+    FavouriteId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProducerId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (ProducerId, UserId)
+);
+-- Written by UserId; IsAttached when the producer shows it on the profile.
+CREATE TABLE IF NOT EXISTS ProducerTestimonial (
+    TestimonialId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProducerId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    Testimonial TEXT NOT NULL,
+    IsAttached INTEGER NOT NULL DEFAULT 0,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL
+);
+-- The kinds of "my music" media that are shared: MediaType 1 a SoundCloudTrack (MediaId = TrackId), 2 a YouTubeVideo
+-- (MediaId = VideoId). UserId, the media's owner, shares it with ShareWithId, a member of the band BandId.
+CREATE TABLE IF NOT EXISTS MediaShareMaster (MediaType INTEGER PRIMARY KEY, MediaTypeName TEXT NOT NULL);
+INSERT OR IGNORE INTO MediaShareMaster VALUES (1, 'Audio'), (2, 'Video');
+CREATE TABLE IF NOT EXISTS MediaShare (
+    MediaId INTEGER NOT NULL,
+    MediaType INTEGER NOT NULL,
+    ShareWithId INTEGER NOT NULL,
+    BandId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (MediaId, MediaType, ShareWithId)
 );

@@ -20,4 +20,25 @@ namespace PrivoRo.Models.Media
         public string MediaURL_S { get; set; }
         public string MediaURL_T { get; set; }
     }
+
+    /// <summary>The file to store and, once stored, its URLs; Module and ModuleId name what it belongs to.</summary>
+    public class UploadMediaRequest
+    {
+        public byte[] FileContents { get; set; }
+        public CMModules Module { get; set; }
+        public long ModuleId { get; set; }
+        public int TypeOfMedia { get; set; }
+        public string MediaURL { get; set; }
+        public string MediaURL_S { get; set; }
+        public string MediaURL_T { get; set; }
+    }
+
+    /// <summary>A media row that was replaced, whose files are no longer used.</summary>
+    public class DeleteMediaRequest
+    {
+        public long MediaId { get; set; }
+        public string MediaURL { get; set; }
+        public string MediaURL_S { get; set; }
+        public string MediaURL_T { get; set; }
+    }
 }
