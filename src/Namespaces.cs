@@ -4,7 +4,6 @@ namespace PrivoRo.DataAccessLayer.Admin { }
 namespace PrivoRo.Models.Account.Login { }
 namespace PrivoRo.Models.Notifications { }
 namespace PrivoRo.Models.Forum.Forum { }
-namespace PrivoRo.Models.Calender { }
 namespace PrivoRo.Models.Paymentgateway { }
 namespace PrivoRo.Models.Login { }
 namespace PrivoRo.Utilities.Logger { }

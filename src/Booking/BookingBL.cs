@@ -110,6 +110,7 @@ namespace PrivoRo.BusinessLayer.Booking
                 string subject = string.Empty;
                 string bodytext = string.Empty;
                 string sendMessageBody = string.Empty;
+                string subjectRemember = string.Empty;
 
                 var EmailContent = new System.Data.DataSet();
                 // The e-mail template file path comes from the EmailContentFilePath app setting; a
@@ -128,7 +129,7 @@ namespace PrivoRo.BusinessLayer.Booking
                     if (EmailContent.Tables["EmailContent"].Rows[j]["EmailId"].ToString() == "5")
                     {
 
-                        string subjectRemember = EmailContent.Tables["EmailContent"].Rows[j]["EmailSubject"].ToString();
+                        subjectRemember = EmailContent.Tables["EmailContent"].Rows[j]["EmailSubject"].ToString();
                         sendMessageBody = EmailContent.Tables["EmailContent"].Rows[j]["EmailBody"].ToString();
                         break;
 
@@ -137,8 +138,6 @@ namespace PrivoRo.BusinessLayer.Booking
                 // If no matching row is found, subject and body stay empty and empty mails are
                 // still sent.
                 bodytext = bodytext.Replace("--username--", FullName);
-                // sendMessageBody is filled with the user, room and description, but neither send
-                // below uses it.
                 sendMessageBody = sendMessageBody.Replace("--username--", FullName);
                 sendMessageBody = sendMessageBody.Replace("--BandBoxName--", BandBox);
                 sendMessageBody = sendMessageBody.Replace("--Description--", Description);
@@ -151,8 +150,7 @@ namespace PrivoRo.BusinessLayer.Booking
                 List<string> lstTo1 = new List<string>();
                 lstTo1.Add("info@bandspace.example");
                 lstTo1.Add("staff.member@bandspace.example");
-                // The site team is sent the same subject and body as the requestor.
-                return oEmail.SendMailMessage(lstTo1, null, null, subject, bodytext);
+                return oEmail.SendMailMessage(lstTo1, null, null, subjectRemember, sendMessageBody);
             }
             catch (Exception ex)
             {

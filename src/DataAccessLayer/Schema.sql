@@ -391,3 +391,38 @@ CREATE TRIGGER IF NOT EXISTS PerformanceDeleted AFTER DELETE ON Performance
 BEGIN
     DELETE FROM PerformanceInterest WHERE PlayId = old.PlayId;
 END;
+
+-- BandBox, Booking and Calender
+-- The BandBox buildings and their rooms are lookup lists; a room's Rent is the price of an hour in CurrencyId.
+CREATE TABLE IF NOT EXISTS Building (BuildingId INTEGER PRIMARY KEY, BuildingName TEXT NOT NULL, Street TEXT NOT NULL, City TEXT NOT NULL);
+CREATE TABLE IF NOT EXISTS Room (RoomId INTEGER PRIMARY KEY, BuildingId INTEGER NOT NULL, RoomName TEXT NOT NULL, Capacity INTEGER NOT NULL, Rent REAL NOT NULL, CurrencyId INTEGER NOT NULL);
+INSERT OR IGNORE INTO Building VALUES (1, 'BandBox Cluj', 'Str. Fabricii 12', 'Cluj-Napoca'), (2, 'BandBox Bucharest', 'Str. Lipscani 40', 'Bucharest');
+INSERT OR IGNORE INTO Room VALUES (1, 1, 'Room A', 4, 15, 1), (2, 1, 'Room B', 6, 20, 1), (3, 1, 'Studio', 10, 35, 1), (4, 2, 'Room 1', 5, 18, 1), (5, 2, 'Room 2', 8, 25, 1);
+-- A room booked by UserId; it is stored unpaid (the payment site marks it paid) at the room's rent for its hours.
+CREATE TABLE IF NOT EXISTS Booking (
+    BookingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    RoomId INTEGER NOT NULL,
+    StartDate INTEGER NOT NULL,
+    EndDate INTEGER NOT NULL,
+    Amount REAL NOT NULL,
+    CurrencyId INTEGER NOT NULL,
+    IsPaid INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS RoomWaitingList (
+    WaitingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    RoomId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    Description TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (RoomId, UserId)
+);
+-- A calendar event UserId declined: Type (EventType 1 booking, 2 visit appointment, 3 performance, 4 lesson series) and EventId.
+CREATE TABLE IF NOT EXISTS EventDecline (
+    Type INTEGER NOT NULL,
+    EventId INTEGER NOT NULL,
+    UserId INTEGER NOT NULL,
+    CreatedOn INTEGER NOT NULL,
+    PRIMARY KEY (Type, EventId, UserId)
+);
