@@ -543,3 +543,46 @@ CREATE TABLE IF NOT EXISTS MediaShare (
     CreatedOn INTEGER NOT NULL,
     PRIMARY KEY (MediaId, MediaType, ShareWithId)
 );
+
+-- Beats and Lute
+-- Beats are points. Each row is one user's: BeatType 1 earned (MasterId an EarnBeatMaster), 2 spent (MasterId a
+-- RedeemBeatMaster, promoting the item ModuleType/ModuleId: CMModules Band to Read, 10 SoundCloudTrack, 11 YouTubeVideo).
+-- Beats paid between users are a spent row of the payer and an earned row of the payee (MasterId 0, OtherUserId the other).
+CREATE TABLE IF NOT EXISTS EarnBeatMaster (EarnBeatMasterId INTEGER PRIMARY KEY, Title TEXT NOT NULL, Beats REAL NOT NULL);
+CREATE TABLE IF NOT EXISTS RedeemBeatMaster (RedeemBeatMasterId INTEGER PRIMARY KEY, Title TEXT NOT NULL, Beats REAL NOT NULL);
+INSERT OR IGNORE INTO EarnBeatMaster VALUES (1, 'Sign up', 50), (2, 'Invite a friend', 20), (3, 'Publish a band', 10), (4, 'Write an article', 5);
+INSERT OR IGNORE INTO RedeemBeatMaster VALUES (1, 'Promote for a day', 10), (2, 'Promote for a week', 50), (3, 'Promote for a month', 150);
+CREATE TABLE IF NOT EXISTS BeatsTransaction (
+    TransactionId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    BeatType INTEGER NOT NULL,
+    Beats REAL NOT NULL,
+    MasterId INTEGER NOT NULL DEFAULT 0,
+    ModuleType INTEGER NOT NULL DEFAULT 0,
+    ModuleId INTEGER NOT NULL DEFAULT 0,
+    OtherUserId INTEGER NOT NULL DEFAULT 0,
+    CreatedOn INTEGER NOT NULL
+);
+-- Lute: 1 bought, 2 earned from patrons (the wallet a user asks to sell from).
+CREATE TABLE IF NOT EXISTS LuteWallet (WalletId INTEGER PRIMARY KEY, WalletTitle TEXT NOT NULL);
+INSERT OR IGNORE INTO LuteWallet VALUES (1, 'Bought lute'), (2, 'Earned lute');
+-- TransactionType 'credit' or 'debit'; Status 1 pending, 2 paid (set by the payment site, found by TransactionToken).
+CREATE TABLE IF NOT EXISTS LuteTransaction (
+    TransactionId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    WalletId INTEGER NOT NULL,
+    TransactionType TEXT NOT NULL,
+    TransactionAmount REAL NOT NULL,
+    ModuleType INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL,
+    TransactionToken TEXT UNIQUE,
+    Status INTEGER NOT NULL DEFAULT 1,
+    CreatedOn INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS LuteSellInquiry (
+    InquiryId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    WalletId INTEGER NOT NULL,
+    Description TEXT,
+    CreatedOn INTEGER NOT NULL
+);

@@ -1,7 +1,7 @@
 namespace PrivoRo.Utilities.PushNotification
 {
     // The notification types share one numbering: 1 and 2 are PrivoRo.Models.Common.NotificationType (Play, Space),
-    // 3 Discuss, 4 and 5 Record, 6 Beats; LearnBL passes its own 21 to 30.
+    // 3 Discuss, 4 and 5 Record, 6 and 7 Beats; LearnBL passes its own 21 to 30.
 
     public enum NotificationSendTo
     {
@@ -18,7 +18,8 @@ namespace PrivoRo.Utilities.PushNotification
     {
         public enum NOTIFICATION_TYPE
         {
-            RECEIVE_BEAT = 6
+            RECEIVE_BEAT = 6,
+            ITEM_PROMOTED = 7
         }
     }
 }
