@@ -543,3 +543,17 @@ CREATE TABLE IF NOT EXISTS MediaShare (
     CreatedOn INTEGER NOT NULL,
     PRIMARY KEY (MediaId, MediaType, ShareWithId)
 );
+
+-- CommonUtilities
+-- A user's (UserId) rating, 1 to 5, of the row ModuleId of a module (CMModules numbering) owned by OwnerId; one a user and row.
+CREATE TABLE IF NOT EXISTS Rating (
+    RatingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    Module INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL,
+    OwnerId INTEGER NOT NULL,
+    Rating INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (UserId, Module, ModuleId)
+);

@@ -41,4 +41,34 @@ namespace PrivoRo.Models.Media
         public string MediaURL_S { get; set; }
         public string MediaURL_T { get; set; }
     }
+
+    /// <summary>A SoundCloud track linked to the row ModuleId of a module.</summary>
+    public class SoundCloudTrackViewModel
+    {
+        public CMModules Module { get; set; }
+        public long ModuleId { get; set; }
+        public string SoundCloudTrackId { get; set; }
+    }
+
+    public class UpdateSoundCloudTrackViewModel
+    {
+        public CMModules Module { get; set; }
+        public long ModuleId { get; set; }
+        public string SoundCloudTrackId { get; set; }
+    }
+
+    /// <summary>A YouTube video linked to the row ModuleId of a module.</summary>
+    public class YouTubeVideoViewModel
+    {
+        public CMModules Module { get; set; }
+        public long ModuleId { get; set; }
+        public string YouTubeVideoId { get; set; }
+    }
+
+    public class UpdateYouTubeVideoViewModel
+    {
+        public CMModules Module { get; set; }
+        public long ModuleId { get; set; }
+        public string YouTubeVideoId { get; set; }
+    }
 }
