@@ -621,3 +621,17 @@ CREATE TABLE IF NOT EXISTS LuteSellInquiry (
     Description TEXT,
     CreatedOn INTEGER NOT NULL
 );
+
+-- CommonUtilities
+-- A user's (UserId) rating, 1 to 5, of the row ModuleId of a module (CMModules numbering) owned by OwnerId; one a user and row.
+CREATE TABLE IF NOT EXISTS Rating (
+    RatingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    UserId INTEGER NOT NULL,
+    Module INTEGER NOT NULL,
+    ModuleId INTEGER NOT NULL,
+    OwnerId INTEGER NOT NULL,
+    Rating INTEGER NOT NULL,
+    IPAddress TEXT,
+    CreatedOn INTEGER NOT NULL,
+    UNIQUE (UserId, Module, ModuleId)
+);

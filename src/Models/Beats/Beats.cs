@@ -8,10 +8,12 @@ namespace PrivoRo.Models.Beats
         public long UserId { get; set; }
         public long UserCode { get; set; }
     }
-}
 
-namespace PrivoRo.Models.Beats
-{
+    /// <summary>The filter of the redeem-beat lists of tracks and videos, which hold all of the caller's: it carries nothing.</summary>
+    public class PromoteSongVideoRequestViewModel
+    {
+    }
+
     public class BeatsAndNotificationViewModel
     {
         public BeatsViewModel BeatsDetail { get; set; }
