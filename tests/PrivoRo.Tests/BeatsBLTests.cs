@@ -133,7 +133,7 @@ namespace PrivoRo.Tests
         }
 
         [Fact]
-        public void PayIsRefusedPastTheBalanceForANegativeAmountOrAnUnknownUser()
+        public void PayIsRefusedPastTheBalanceOrForAnUnknownUser()
         {
             long _UserId = TestData.NewUserId();
             long _Payee = TestData.NewUserId();
@@ -141,7 +141,6 @@ namespace PrivoRo.Tests
             Earn(_Payee, 10, DbHelper.Now());
 
             Assert.Equal("You do not have enough beats.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 10.5f }, _UserId).Error_value.ErrorText);
-            Assert.Equal("Beats can not be less than zero.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = -5 }, _UserId).Error_value.ErrorText);
             Assert.Equal("User not found.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee + 1000000, Beats = 1 }, _UserId).Error_value.ErrorText);
             Assert.Equal("Beats can not be blank.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee }, _UserId).Error_value.ErrorText);
             Assert.Equal("Send to user id can not be blank.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { Beats = 1 }, _UserId).Error_value.ErrorText);

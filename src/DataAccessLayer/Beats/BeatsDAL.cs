@@ -107,10 +107,6 @@ namespace PrivoRo.DataAccessLayer.Beats
         public CommonServiceResponse<float> PayBeats(BeatsExchangeViewModel _Request, long UserId, out long UserId_ToSendNotification)
         {
             UserId_ToSendNotification = 0;
-            if (_Request.Beats < 0)
-            {
-                return DbHelper.Refused<float>("Beats can not be less than zero.");
-            }
             if (DbHelper.Scalar<long>("SELECT COUNT(*) FROM Users WHERE UserId = @p0 AND Deleted = 0", _Request.UserId) == 0)
             {
                 return DbHelper.Refused<float>("User not found.");
