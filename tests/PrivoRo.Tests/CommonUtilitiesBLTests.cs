@@ -96,7 +96,9 @@ namespace PrivoRo.Tests
             _SocialMediaBL.AddYouTubeVideoList(new List<YouTubeVideoViewModel>() { new YouTubeVideoViewModel() { Module = CMModules.Read, ModuleId = _ModuleId, YouTubeVideoId = "read" } }, _UserId);
 
             Assert.Equal(new[] { "band", "play" }, _SocialMediaBL.GetAllSoundCloudTrackList_RedeemBeat(Paged<PromoteSongVideoRequestViewModel>(null), _UserId).Result_value.SearchResult.Select(t => t.SoundCloudTrackId));
-            Assert.Equal("read", _SocialMediaBL.GetAllTubeVideoList_RedeemBeat(Paged(new PromoteSongVideoRequestViewModel()), _UserId).Result_value.SearchResult.Single().YouTubeVideoId);
+            YouTubeVideoViewModel _Video = _SocialMediaBL.GetAllTubeVideoList_RedeemBeat(Paged(new PromoteSongVideoRequestViewModel()), _UserId).Result_value.SearchResult.Single();
+            Assert.Equal("read", _Video.YouTubeVideoId);
+            Assert.Equal(_UserId, DbHelper.Scalar<long>("SELECT UserId FROM YouTubeVideo WHERE VideoId = @p0", _Video.VideoId));
             Assert.Equal("Page index can not be blank.", _SocialMediaBL.GetAllTubeVideoList_RedeemBeat(new CommonPagingFilterRequest<PromoteSongVideoRequestViewModel>(), _UserId).Error_value.ErrorText);
         }
 

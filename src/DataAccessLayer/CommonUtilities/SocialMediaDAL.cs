@@ -11,8 +11,8 @@ namespace PrivoRo.DataAccessLayer.CommonUtilities
     /// </summary>
     public class SocialMediaDAL
     {
-        private const string TrackColumns = "SELECT Module, ModuleId, SoundCloudTrackId FROM SoundCloudTrack ";
-        private const string VideoColumns = "SELECT Module, ModuleId, YouTubeVideoId FROM YouTubeVideo ";
+        private const string TrackColumns = "SELECT TrackId, Module, ModuleId, SoundCloudTrackId FROM SoundCloudTrack ";
+        private const string VideoColumns = "SELECT VideoId, Module, ModuleId, YouTubeVideoId FROM YouTubeVideo ";
         private const string InsertTrack = "INSERT INTO SoundCloudTrack (UserId, Module, ModuleId, SoundCloudTrackId, IPAddress, CreatedOn) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)";
         private const string InsertVideo = "INSERT INTO YouTubeVideo (UserId, Module, ModuleId, YouTubeVideoId, IPAddress, CreatedOn) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)";
 

@@ -45,6 +45,7 @@ namespace PrivoRo.Models.Media
     /// <summary>A SoundCloud track linked to the row ModuleId of a module.</summary>
     public class SoundCloudTrackViewModel
     {
+        public long TrackId { get; set; }
         public CMModules Module { get; set; }
         public long ModuleId { get; set; }
         public string SoundCloudTrackId { get; set; }
@@ -60,6 +61,7 @@ namespace PrivoRo.Models.Media
     /// <summary>A YouTube video linked to the row ModuleId of a module.</summary>
     public class YouTubeVideoViewModel
     {
+        public long VideoId { get; set; }
         public CMModules Module { get; set; }
         public long ModuleId { get; set; }
         public string YouTubeVideoId { get; set; }
