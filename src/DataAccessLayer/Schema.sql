@@ -4,7 +4,7 @@
 CREATE TABLE IF NOT EXISTS Users (
     UserId INTEGER PRIMARY KEY AUTOINCREMENT,
     UserCode INTEGER NOT NULL UNIQUE,
-    UserName TEXT NOT NULL,
+    UserName TEXT NOT NULL COLLATE NOCASE,
     AccountType INTEGER NOT NULL,
     FacebookId TEXT,
     ServiceToken TEXT,
@@ -585,7 +585,7 @@ CREATE TABLE IF NOT EXISTS EventDecline (
 -- Beats paid between users are a spent row of the payer and an earned row of the payee (MasterId 0, OtherUserId the other).
 CREATE TABLE IF NOT EXISTS EarnBeatMaster (EarnBeatMasterId INTEGER PRIMARY KEY, Title TEXT NOT NULL, Beats REAL NOT NULL);
 CREATE TABLE IF NOT EXISTS RedeemBeatMaster (RedeemBeatMasterId INTEGER PRIMARY KEY, Title TEXT NOT NULL, Beats REAL NOT NULL);
-INSERT OR IGNORE INTO EarnBeatMaster VALUES (1, 'Sign up', 50), (2, 'Invite a friend', 20), (3, 'Publish a band', 10), (4, 'Write an article', 5);
+INSERT OR IGNORE INTO EarnBeatMaster VALUES (1, 'Sign up', 50);
 INSERT OR IGNORE INTO RedeemBeatMaster VALUES (1, 'Promote for a day', 10), (2, 'Promote for a week', 50), (3, 'Promote for a month', 150);
 CREATE TABLE IF NOT EXISTS BeatsTransaction (
     TransactionId INTEGER PRIMARY KEY AUTOINCREMENT,

@@ -1,8 +1,10 @@
 using PrivoRo.BusinessLayer.Band;
+using PrivoRo.BusinessLayer.Patronage;
 using PrivoRo.DataAccessLayer;
 using PrivoRo.Models.Band;
 using PrivoRo.Models.Common;
 using PrivoRo.Models.Media;
+using PrivoRo.Models.Patronage;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,7 +73,13 @@ namespace PrivoRo.Tests
             Assert.Equal(1, _BandBL.MakeBandPublishUnPublish(new MakePublishUnPublishRequest() { ModuleId = _BandId }, _UserId).Result);
             Assert.False(_BandBL.GetBandDetail(Id(_BandId), _UserId).Result_value.IsPublished);
 
+            long _ArtistProfileId = new PatronageBL().CreateUpdateArtistProfile(new CreateArtistProfileViewModel() { BandId = _BandId, Description = "About" }, _UserId).Result_value.ArtistProfileId;
+            DonationPlanViewModel _Plan = new DonationPlanViewModel() { ArtistProfileId = _ArtistProfileId, Title = "Gold", Description = "Thanks", MinMonthSupport = 3, LutePerMonth = 125 };
+            long _PlanId = new PatronageBL().CreateEditDonationDetail(_Plan, _UserId).Result_value.Single().DonationPlanId;
+
             Assert.Equal(1, _BandBL.DeleteBandDetail(Id(_BandId), _UserId).Result);
+            Assert.Equal("Donation plan not found.", new PatronageBL().AddDonationSubscription(new BookArtistDonationViewModel() { ModuleId = _PlanId, StartDate = 100, EndDate = 200 }, TestData.NewUserId()).Error_value.ErrorText);
+            Assert.Equal("Artist profile not found.", new PatronageBL().CreateEditDonationDetail(_Plan, _UserId).Error_value.ErrorText);
             Assert.Empty(_BandBL.GetUserBandList(Paged<string>(null), _UserId).Result_value.SearchResult);
             Assert.Empty(_BandBL.GetUserBandList_RedeemBeat(Paged<string>(null), _UserId).Result_value.SearchResult);
             Assert.Equal("Band not found.", _BandBL.GetBandDetail(Id(_BandId), _UserId).Error_value.ErrorText);

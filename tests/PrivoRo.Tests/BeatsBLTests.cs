@@ -16,7 +16,7 @@ namespace PrivoRo.Tests
     {
         private readonly BeatsBL _BeatsBL = new BeatsBL();
 
-        /// <summary>Setup: no job earns beats, so the user earns them through an earn row (master 1, "Sign up").</summary>
+        /// <summary>Setup: beats beyond those of the sign-up, as an earn row (master 1, "Sign up").</summary>
         private static void Earn(long UserId, float Beats, long CreatedOn)
         {
             DbHelper.Execute("INSERT INTO BeatsTransaction (UserId, BeatType, Beats, MasterId, CreatedOn) VALUES (@p0, 1, @p1, 1, @p2)", UserId, Beats, CreatedOn);
@@ -46,7 +46,6 @@ namespace PrivoRo.Tests
         public void OverviewGivesBalanceThisMonthUnreadCountersAndMastersAndThePassbook()
         {
             long _UserId = TestData.NewUserId();
-            Earn(_UserId, 50, DbHelper.Now());
             Earn(_UserId, 20, 1000);
             foreach (int _Type in new[] { 1, 4, 5, 6, 22, 3 })
             {
@@ -60,12 +59,12 @@ namespace PrivoRo.Tests
             Assert.Equal((1, 0, 2, 1, 1, 0), (_Count.PlayNotification, _Count.SpaceNotification, _Count.RecordNotification, _Count.BeatNotification, _Count.LearnNotification, _Count.DiscussNotification));
             Assert.True(_Overview.AppUsersCount > 0);
             Assert.Equal(new long[] { 1, 2, 3 }, _Overview.RedeemBeatMaster.Select(m => m.RedeemBeatMasterId));
-            Assert.Equal("Sign up", _Overview.EarnBeatMaster[0].Title);
+            Assert.Equal("Sign up", _Overview.EarnBeatMaster.Single().Title);
 
             _BeatsBL.RedeemBeats(Redeem(1, ((int)CMModules.Read, AddArticle(_UserId))), _UserId);
             Assert.Equal(1, _BeatsBL.GetBeatsPassbookFrontBookDetail(_UserId, out float _Earned, out float _Spent));
             Assert.Equal((70f, 10f), (_Earned, _Spent));
-            Assert.Equal(new[] { 20f, 50f }, Passbook(_UserId, 1).Select(p => p.Beats));
+            Assert.Equal(new[] { (20f, "Sign up"), (50f, "Sign up") }, Passbook(_UserId, 1).Select(p => (p.Beats, p.Title)));
             Assert.Equal("Promote for a day", Passbook(_UserId, 2).Single().Title);
         }
 
@@ -76,7 +75,7 @@ namespace PrivoRo.Tests
             long _Author = TestData.NewUserId();
             long _Musician = TestData.NewUserId();
             long _Payee = TestData.NewUserId();
-            Earn(_UserId, 100, DbHelper.Now());
+            Earn(_UserId, 50, DbHelper.Now());
             long _TrackId = DbHelper.Scalar<long>("INSERT INTO SoundCloudTrack (UserId, Module, ModuleId, SoundCloudTrackId, CreatedOn) VALUES (@p0, 2, 1, 'sc', 0) RETURNING TrackId", _Musician);
 
             CommonServiceResponse<float> _Redeemed = _BeatsBL.RedeemBeats(Redeem(1, ((int)CMModules.Read, AddArticle(_Author)), (10, _TrackId), ((int)CMModules.Read, AddArticle(_UserId))), _UserId);
@@ -89,8 +88,8 @@ namespace PrivoRo.Tests
             CommonServiceResponse<float> _Paid = _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 30 }, _UserId);
             Assert.Equal((1, 40f), (_Paid.Result, _Paid.Result_value));
             Assert.Equal((int)Constants.NOTIFICATION_TYPE.RECEIVE_BEAT, Notifications(_Payee).Single().NotificationType);
-            Assert.Equal(30f, _BeatsBL.GetUserBeatsAndNotificationDetails(_Payee).Result_value.BeatsDetail.TotalBeats);
-            Assert.Equal(_UserId, Passbook(_Payee, 1).Single().OtherUserId);
+            Assert.Equal(80f, _BeatsBL.GetUserBeatsAndNotificationDetails(_Payee).Result_value.BeatsDetail.TotalBeats);
+            Assert.Equal(_UserId, Passbook(_Payee, 1)[0].OtherUserId);
         }
 
         [Fact]
@@ -119,9 +118,8 @@ namespace PrivoRo.Tests
             long _UserId = TestData.NewUserId();
             long _Owner = TestData.NewUserId();
             long _ArticleId = AddArticle(_Owner);
-            Earn(_UserId, 15, DbHelper.Now());
 
-            Assert.Equal("You do not have enough beats.", _BeatsBL.RedeemBeats(Redeem(1, (9, _ArticleId), (9, _ArticleId)), _UserId).Error_value.ErrorText);
+            Assert.Equal("You do not have enough beats.", _BeatsBL.RedeemBeats(Redeem(2, (9, _ArticleId), (9, _ArticleId)), _UserId).Error_value.ErrorText);
             Assert.Equal("Redeem beat master not found.", _BeatsBL.RedeemBeats(Redeem(99, (9, _ArticleId)), _UserId).Error_value.ErrorText);
             Assert.Equal("Item to promote not found.", _BeatsBL.RedeemBeats(Redeem(1, (9, _ArticleId), (8, _ArticleId + 1000000)), _UserId).Error_value.ErrorText);
             Assert.Equal("Item to promote not found.", _BeatsBL.RedeemBeats(Redeem(1, (1, _ArticleId)), _UserId).Error_value.ErrorText);
@@ -129,7 +127,7 @@ namespace PrivoRo.Tests
             Assert.Equal("ModuleId can not be blank.", _BeatsBL.RedeemBeats(Redeem(1, (9, 0)), _UserId).Error_value.ErrorText);
             Assert.Empty(Passbook(_UserId, 2));
             Assert.Empty(Notifications(_Owner));
-            Assert.Equal(15f, _BeatsBL.RedeemBeats(Redeem(2), _UserId).Result_value);
+            Assert.Equal(50f, _BeatsBL.RedeemBeats(Redeem(2), _UserId).Result_value);
         }
 
         [Fact]
@@ -137,16 +135,14 @@ namespace PrivoRo.Tests
         {
             long _UserId = TestData.NewUserId();
             long _Payee = TestData.NewUserId();
-            Earn(_UserId, 10, DbHelper.Now());
-            Earn(_Payee, 10, DbHelper.Now());
 
-            Assert.Equal("You do not have enough beats.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 10.5f }, _UserId).Error_value.ErrorText);
+            Assert.Equal("You do not have enough beats.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 50.5f }, _UserId).Error_value.ErrorText);
             Assert.Equal("User not found.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee + 1000000, Beats = 1 }, _UserId).Error_value.ErrorText);
             Assert.Equal("Beats can not be blank.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee }, _UserId).Error_value.ErrorText);
             Assert.Equal("Send to user id can not be blank.", _BeatsBL.PayBeats(new BeatsExchangeViewModel() { Beats = 1 }, _UserId).Error_value.ErrorText);
             Assert.Empty(Notifications(_Payee));
-            Assert.Equal(10f, _BeatsBL.GetUserBeatsAndNotificationDetails(_Payee).Result_value.BeatsDetail.TotalBeats);
-            Assert.Equal(0f, _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 10 }, _UserId).Result_value);
+            Assert.Equal(50f, _BeatsBL.GetUserBeatsAndNotificationDetails(_Payee).Result_value.BeatsDetail.TotalBeats);
+            Assert.Equal(0f, _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 50 }, _UserId).Result_value);
         }
 
         [Fact]

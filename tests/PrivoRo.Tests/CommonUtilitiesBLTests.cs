@@ -1,12 +1,14 @@
 using PrivoRo.BusinessLayer.Band;
 using PrivoRo.BusinessLayer.CommonUtilities;
 using PrivoRo.BusinessLayer.Discuss;
+using PrivoRo.BusinessLayer.Patronage;
 using PrivoRo.DataAccessLayer;
 using PrivoRo.Models.Band;
 using PrivoRo.Models.Beats;
 using PrivoRo.Models.Common;
 using PrivoRo.Models.Discuss;
 using PrivoRo.Models.Media;
+using PrivoRo.Models.Patronage;
 using PrivoRo.Models.Rating;
 using System;
 using System.Collections.Generic;
@@ -158,13 +160,16 @@ namespace PrivoRo.Tests
         }
 
         [Fact]
-        public void DeletedBandTakesItsMembersAlong()
+        public void DeletedBandTakesItsMembersAndArtistProfileAlong()
         {
             long _Owner = TestData.NewUserId();
             long _BandId = new BandBL().AddBandDetail(new BandDetailViewModel() { CategoryId = 1, BandTitle = "Band " + Guid.NewGuid(), Description = "Loud" }, _Owner, "ip").Result_value;
+            long _ArtistProfileId = new PatronageBL().CreateUpdateArtistProfile(new CreateArtistProfileViewModel() { BandId = _BandId, Description = "About" }, _Owner).Result_value.ArtistProfileId;
+            new PatronageBL().ArtistFollowUnFollow(new ArtistFollowUnFollowViewModel() { ArtistProfileId = _ArtistProfileId }, TestData.NewUserId());
 
             Assert.Equal(1, _CommonActivitiesBL.DeleteModuleDetail(Id(CMModules.Band, _BandId), _Owner).Result);
-            Assert.Equal(0, DbHelper.Scalar<long>("SELECT COUNT(*) FROM BandMember WHERE BandId = @p0", _BandId));
+            Assert.Equal(0, DbHelper.Scalar<long>("SELECT (SELECT COUNT(*) FROM BandMember WHERE BandId = @p0) + (SELECT COUNT(*) FROM ArtistProfile WHERE BandId = @p0) "
+                + "+ (SELECT COUNT(*) FROM ArtistFollow WHERE ArtistProfileId = @p1)", _BandId, _ArtistProfileId));
         }
 
         [Fact]

@@ -37,6 +37,9 @@ namespace PrivoRo.Tests
             Assert.True(_User.UserID > 0);
             Assert.Equal(_User.UserID, _UserBL.IsAuthenticationTokenValid(_Response.Result_value.AuthenticationToken).Result_value);
             Assert.Equal("User account with this email already exist.", _UserBL.UserSignUp(_User).Error_value.ErrorText);
+            _User.UserName = _User.UserName.ToUpperInvariant();
+            Assert.Equal("User account with this email already exist.", _UserBL.UserSignUp(_User).Error_value.ErrorText);
+            Assert.Equal(1, SignIn(_User.UserName, "secret").Result);
         }
 
         [Fact]
@@ -50,6 +53,8 @@ namespace PrivoRo.Tests
             Assert.Equal(1, _Again.Result);
             Assert.Equal(_First, _Again.Result_value.AuthenticationToken);
             Assert.Equal(_User.UserID, _UserBL.IsAuthenticationTokenValid(_First).Result_value);
+            Assert.Equal(1, _UserBL.LogOutUser(_First).Result);
+            Assert.Equal(_User.UserID, _UserBL.IsAuthenticationTokenValid(_UserBL.UserSignUp(_User).Result_value.AuthenticationToken).Result_value);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using PrivoRo.DataAccessLayer.Patronage;
 using PrivoRo.Models.Band;
 using PrivoRo.Models.Common;
 using PrivoRo.Models.Media;
@@ -17,6 +18,10 @@ namespace PrivoRo.DataAccessLayer.Band
         private const string MediaColumns = "SELECT m.MediaId, m.Module, m.ModuleId, m.TypeOfMedia, m.MediaURL, m.MediaURL_S, m.MediaURL_T FROM Media m ";
         private static readonly string BandBasicColumns = "SELECT b.BandId, b.UserId, b.CategoryId, b.BandTitle, (SELECT MediaURL_T FROM Media WHERE Module = "
             + (int)CMModules.Band + " AND ModuleId = b.BandId ORDER BY MediaId LIMIT 1) AS MediaURL_T FROM Band b ";
+
+        /// <summary>The deletes of what goes with deleted band @p0: its members, the favourites that name it and its artist profile with the profile's rows.</summary>
+        internal static readonly string BandRows = "DELETE FROM BandMember WHERE BandId = @p0; DELETE FROM BandFavorite WHERE BandId = @p0; "
+            + PatronageDAL.ProfileRows("SELECT ArtistProfileId FROM ArtistProfile WHERE BandId = @p0") + "; DELETE FROM ArtistProfile WHERE BandId = @p0";
 
         public BandDAL()
         {
@@ -92,14 +97,14 @@ namespace PrivoRo.DataAccessLayer.Band
                 _Request.BandId, UserId, _Request.CategoryId, _Request.SubCategoryId, _Request.BandTitle, _Request.Description), "Band not found.");
         }
 
-        /// <summary>Deletes the band with its members and the favourites that name it.</summary>
+        /// <summary>Deletes the band with its members, the favourites that name it and its artist profile.</summary>
         public CommonServiceResponse<bool> DeleteBandDetail(ModuleIdRequestModel _Request, long UserId)
         {
             if (DbHelper.Execute("DELETE FROM Band WHERE BandId = @p0 AND UserId = @p1", _Request.ModuleId, UserId) == 0)
             {
                 return DbHelper.Refused<bool>("Band not found.");
             }
-            DbHelper.Execute("DELETE FROM BandMember WHERE BandId = @p0; DELETE FROM BandFavorite WHERE BandId = @p0", _Request.ModuleId);
+            DbHelper.Execute(BandRows, _Request.ModuleId);
             return DbHelper.Success(true);
         }
 

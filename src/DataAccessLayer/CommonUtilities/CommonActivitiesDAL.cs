@@ -1,3 +1,5 @@
+using PrivoRo.DataAccessLayer.Band;
+using PrivoRo.DataAccessLayer.Patronage;
 using PrivoRo.Models.Common;
 
 namespace PrivoRo.DataAccessLayer.CommonUtilities
@@ -50,10 +52,9 @@ namespace PrivoRo.DataAccessLayer.CommonUtilities
             switch (Module)
             {
                 case CMModules.ArtistLuteSponsored:
-                    return new[] { "ArtistProfile", "ArtistProfileId", OwnedByP1, "DELETE FROM ArtistFollow WHERE ArtistProfileId = @p0; DELETE FROM ArtistProfileVisit WHERE ArtistProfileId = @p0; "
-                        + "DELETE FROM ArtistMessageWindow WHERE ArtistProfileId = @p0; DELETE FROM ArtistMemberRequest WHERE ArtistProfileId = @p0" };
+                    return new[] { "ArtistProfile", "ArtistProfileId", OwnedByP1, PatronageDAL.ProfileRows("@p0") };
                 case CMModules.Band:
-                    return new[] { "Band", "BandId", OwnedByP1, "DELETE FROM BandMember WHERE BandId = @p0; DELETE FROM BandFavorite WHERE BandId = @p0" };
+                    return new[] { "Band", "BandId", OwnedByP1, BandDAL.BandRows };
                 case CMModules.Learn:
                     return new[] { "Lesson", "LessonId", OwnedByP1, "DELETE FROM LessonSeries WHERE LessonId = @p0" };
                 case CMModules.Record:

@@ -46,9 +46,15 @@ namespace PrivoRo.DataAccessLayer.Patronage
             {
                 return DbHelper.Refused<int>("Artist profile not found.");
             }
-            DbHelper.Execute("DELETE FROM ArtistFollow WHERE ArtistProfileId = @p0; DELETE FROM ArtistProfileVisit WHERE ArtistProfileId = @p0; "
-                + "DELETE FROM ArtistMessageWindow WHERE ArtistProfileId = @p0; DELETE FROM ArtistMemberRequest WHERE ArtistProfileId = @p0", _Request.ModuleId);
+            DbHelper.Execute(ProfileRows("@p0"), _Request.ModuleId);
             return DbHelper.Success(_Deleted);
+        }
+
+        /// <summary>The deletes of the follows, visits, message windows and join requests of the profiles ArtistProfileIds names (ids or a SELECT of them).</summary>
+        internal static string ProfileRows(string ArtistProfileIds)
+        {
+            return "DELETE FROM ArtistFollow WHERE ArtistProfileId IN (" + ArtistProfileIds + "); DELETE FROM ArtistProfileVisit WHERE ArtistProfileId IN (" + ArtistProfileIds + "); "
+                + "DELETE FROM ArtistMessageWindow WHERE ArtistProfileId IN (" + ArtistProfileIds + "); DELETE FROM ArtistMemberRequest WHERE ArtistProfileId IN (" + ArtistProfileIds + ")";
         }
 
         /// <summary>Creates the profile of band BandId, which the caller owns, or updates it when the band has one.</summary>

@@ -2,6 +2,7 @@ using PrivoRo.Models.Common;
 using PrivoRo.Models.DeviceInfo;
 using PrivoRo.Models.ManageLocation;
 using PrivoRo.Models.User;
+using PrivoRo.Utilities;
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +16,8 @@ namespace PrivoRo.DataAccessLayer.User
     {
         private const string UserBasicColumns = "SELECT UserId AS UserID, UserName, Password, AccountType, FacebookId, FirstName, LastName, Birthday, Gender, IsAccountVerified, Deleted FROM Users ";
         private const string UserProfileColumns = "SELECT UserId, UserCode, UserName, FirstName, LastName, Birthday, Gender FROM Users ";
+        /// <summary>The EarnBeatMaster entry whose beats a new account earns.</summary>
+        private const int SignUpEarnBeatMasterId = 1;
         private const string UserLocationColumns = "SELECT LocationId, CountryName, StateName, City, Street, Zip, Latitude, Logitude, IsPrimary FROM UserLocation ";
 
         public UserDAL()
@@ -23,7 +26,8 @@ namespace PrivoRo.DataAccessLayer.User
 
         /// <summary>
         /// Finds the account by its user name, or for other than e-mail accounts also by FacebookId. The user row is
-        /// the customer, so CustomerId is the UserId; the token is the account's latest session token.
+        /// the customer, so CustomerId is the UserId; the token is the account's latest session token, and for other than
+        /// e-mail accounts a new session's when it has none left.
         /// </summary>
         public void IsUserAlreadyExist(string UserName, UserAccountType AccountType, string FacebookId, ref long UserId, ref long CustomerId, ref string AuthenticationToken, ref bool isAlreadyVerifyed)
         {
@@ -38,6 +42,10 @@ namespace PrivoRo.DataAccessLayer.User
             CustomerId = _User.UserID;
             isAlreadyVerifyed = _User.IsAccountVerified;
             AuthenticationToken = DbHelper.Scalar<string>("SELECT Token FROM AuthenticationToken WHERE UserId = @p0 ORDER BY CreatedOn DESC, rowid DESC LIMIT 1", UserId) ?? string.Empty;
+            if (AuthenticationToken == string.Empty && AccountType != UserAccountType.Email)
+            {
+                AuthenticationToken = GetAuthenticationToken(UserId, AccountType, GenerateToken.GenerateSignupToken()).Result_value.AuthenticationToken;
+            }
         }
 
         public CommonServiceResponse<SignUpSignInResult> GetAuthenticationToken(long UserId, UserAccountType AccountType, string AuthenticationToken)
@@ -55,7 +63,7 @@ namespace PrivoRo.DataAccessLayer.User
             return DbHelper.Success(true);
         }
 
-        /// <summary>Creates the account with its sign-up token and first session, and writes its id into UserID.</summary>
+        /// <summary>Creates the account with its sign-up token, sign-up beats and first session, and writes its id into UserID.</summary>
         public CommonServiceResponse<SignUpSignInResult> UserSignUp(UserBasicInfoViewModel _UserInformation, string AuthenticationToken, string VerificationToken)
         {
             _UserInformation.UserID = DbHelper.Scalar<long>("INSERT INTO Users (UserCode, UserName, AccountType, FacebookId, ServiceToken, Password, FirstName, LastName, Birthday, Gender, CreatedOn) "
@@ -63,6 +71,8 @@ namespace PrivoRo.DataAccessLayer.User
                 _UserInformation.UserName, _UserInformation.AccountType, _UserInformation.FacebookId, _UserInformation.ServiceToken, _UserInformation.Password,
                 _UserInformation.FirstName, _UserInformation.LastName, _UserInformation.Birthday, _UserInformation.Gender, DbHelper.Now());
             CreateVerificationToken(_UserInformation.UserID, (int)_UserInformation.AccountType, 1, VerificationToken);
+            DbHelper.Execute("INSERT INTO BeatsTransaction (UserId, BeatType, Beats, MasterId, CreatedOn) SELECT @p0, 1, Beats, EarnBeatMasterId, @p1 FROM EarnBeatMaster WHERE EarnBeatMasterId = @p2",
+                _UserInformation.UserID, DbHelper.Now(), SignUpEarnBeatMasterId);
             return GetAuthenticationToken(_UserInformation.UserID, _UserInformation.AccountType, AuthenticationToken);
         }
 
