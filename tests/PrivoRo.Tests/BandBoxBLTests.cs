@@ -182,7 +182,7 @@ namespace PrivoRo.Tests
             Assert.Equal(1, _PlayBL.AddUserInterest(new PerformanceInterestViewModel() { PlayId = _PlayId, InterestType = 1 }, _Fan).Result);
             LearnBL _LearnBL = new LearnBL();
             long _LessonId = _LearnBL.AddLesson(new CreateUpdateLessonViewModel() { LessonName = "Guitar", CategoryId = 1, LevelId = 1, SeriesDetail = new List<SeriesViewModel>()
-                { new SeriesViewModel() { SeriesName = "Spring", StartDate = "2030-03-01", EndDate = "2030-04-30", TimingFrom = "18:00", TimingEnd = "19:30" } } }, _Owner).Result_value;
+                { new SeriesViewModel() { SeriesName = "Spring", StartDate = "03/01/2030", EndDate = "2030-04-30", TimingFrom = "18:00", TimingEnd = "19:30" } } }, _Owner).Result_value;
             long _SeriesId = _LearnBL.GetManangeLessonDetail(new ModuleIdRequestModel() { ModuleId = _LessonId }, _Owner).Result_value.SeriesDetail.Single().SeriesId;
             _LearnBL.MakeLessonPublishUnPublish(new MakePublishUnPublishRequest() { ModuleId = _LessonId }, _Owner);
             _LearnBL.MakeSeriesPublishUnPublish(new MakePublishUnPublishRequest() { ModuleId = _SeriesId }, _Owner);

@@ -114,7 +114,8 @@ namespace PrivoRo.Tests
             Assert.Equal(1, _BL.AskForPrivateLesson(_Ask, _Student, 120, "ip").Result);
             AssertPushed(_Teacher, 21);
             long _RequestId = DbHelper.Scalar<long>("SELECT PrivateLessonRequestId FROM PrivateLessonRequest WHERE UserId = @p0", _Student);
-            Assert.Equal("Fridays?", _BL.GetPrivateLessonRequestDetail(_RequestId, _Teacher, 120).Result_value.Message);
+            AskPrivateLessonViewModel _Asked = _BL.GetPrivateLessonRequestDetail(_RequestId, _Teacher, 120).Result_value;
+            Assert.Equal(("Fridays?", _Student), (_Asked.Message, _Asked.UserId));
             Assert.Equal(0, _BL.GetPrivateLessonRequestDetail(_RequestId, _NotTeacher, 120).Result);
 
             _Ask.TeacherUserId = _NotTeacher;
@@ -149,11 +150,13 @@ namespace PrivoRo.Tests
             Assert.Equal(1, _BL.AddSeries(Series("Autumn", _LessonId), _Teacher, "ip").Result);
             SeriesViewModel _Autumn = _SeriesOf().Single(s => s.SeriesName == "Autumn");
             Assert.Equal(0, Ask(Request.Join, _Other, _Other, (_LessonId, _Autumn.SeriesId)).Result);
-            _Autumn.EndDate = "2030-12-20";
+            _Autumn.EndDate = "12/20/2030";
 
             Assert.Equal(1, _BL.UpdateSeries(_Autumn, _Teacher).Result);
             Assert.Equal("2030-12-20", _SeriesOf().Single(s => s.SeriesId == _Autumn.SeriesId).EndDate);
+            Assert.False(_Autumn.IsPublished);
             Assert.Equal(1, _BL.MakeSeriesPublishUnPublish(Toggle(_Autumn.SeriesId), _Teacher).Result);
+            Assert.True(_SeriesOf().Single(s => s.SeriesId == _Autumn.SeriesId).IsPublished);
             Assert.Equal(0, _BL.DeleteSeries(Id(_Autumn.SeriesId), _Other).Result);
             Assert.Equal(1, _BL.DeleteSeries(Id(_Autumn.SeriesId), _Teacher).Result);
             Assert.Single(_SeriesOf());
@@ -177,6 +180,10 @@ namespace PrivoRo.Tests
             _Request.Filter.Status = (int)SeriesStudentRequestStatus.Pending;
             Assert.Equal(_Pending, One(_BL.GetSeriesStudentPagingList(_Request, _Teacher)).UserId);
             Assert.Equal("Series not found.", _BL.GetSeriesStudentList(_Request, _Pending).Error_value.ErrorText);
+
+            long _PendingJoinId = _Students.SeriestPendingStudents.SearchResult.Single().UserJoinedSeriesId;
+            Assert.Equal(1, _BL.DeleteSeries(Id(_Lesson.SeriesId), _Teacher).Result);
+            Assert.Equal(0, _BL.GetStudentSeriesRequestStatus(new SeriesStudentsRequestViewModel() { UserJoinedSeriesId = _PendingJoinId }, _Pending).Result);
         }
 
         [Fact]
@@ -245,6 +252,12 @@ namespace PrivoRo.Tests
             TaskViewModel _Detail = _BL.GetTaskDetail(new TaskFilterViewModel() { TaskId = _TaskId }, _First).Result_value;
             Assert.Equal(("Arpeggios", "Done", true), (_Detail.Title, _Detail.Comment, _Detail.IsClosed));
             Assert.Equal(1, _BL.DeleteTask(Id(_TaskId), _Teacher).Result);
+
+            long _SecondTaskId = One(_BL.GetMyTaskList(Paged(new TaskFilterViewModel()), _Second)).TaskId;
+            Assert.Equal(1, _BL.DeleteLesson(Id(_Lesson.LessonId), _Teacher).Result);
+            Assert.Empty(_BL.GetMyTaskList(Paged(new TaskFilterViewModel()), _Second).Result_value.SearchResult);
+            Assert.Equal(0, _BL.SubmitTask(new TaskReplyViewModel() { TaskId = _SecondTaskId, Comment = "Late" }, _Second, "ip").Result);
+            Assert.Equal(0, DbHelper.Scalar<long>("SELECT COUNT(*) FROM SeriesStudent WHERE SeriesId = @p0", _Lesson.SeriesId));
         }
 
         [Fact]
@@ -265,6 +278,9 @@ namespace PrivoRo.Tests
 
             Assert.True(_BL.GetPromoteLessonDetail(new PromoteLessonNotificationViewModel() { LessonId = _Lesson.LessonId }, _Student).Result_value.UserJoinedSeriesId > 0);
             Assert.Equal(0, _BL.GetPromoteLessonDetail(new PromoteLessonNotificationViewModel() { LessonId = _Hidden.LessonId }, _Student).Result);
+            _BL.AddSeries(Series("Unpublished", _Lesson.LessonId), _Teacher, "ip");
+            long _Unpublished = _BL.GetManangeLessonDetail(Id(_Lesson.LessonId), _Teacher).Result_value.SeriesDetail.Single(s => !s.IsPublished).SeriesId;
+            Assert.Equal(0, _BL.GetPromoteLessonDetail(new PromoteLessonNotificationViewModel() { LessonId = _Lesson.LessonId, SeriesId = _Unpublished }, _Student).Result);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using PrivoRo.DataAccessLayer.Band;
+using PrivoRo.DataAccessLayer.Learn;
 using PrivoRo.DataAccessLayer.Patronage;
 using PrivoRo.Models.Common;
 
@@ -56,7 +57,7 @@ namespace PrivoRo.DataAccessLayer.CommonUtilities
                 case CMModules.Band:
                     return new[] { "Band", "BandId", OwnedByP1, BandDAL.BandRows };
                 case CMModules.Learn:
-                    return new[] { "Lesson", "LessonId", OwnedByP1, "DELETE FROM LessonSeries WHERE LessonId = @p0" };
+                    return new[] { "Lesson", "LessonId", OwnedByP1, LearnDAL.LessonRows };
                 case CMModules.Record:
                     return new[] { "ProducerService", "ProducerServiceId", "ProducerId IN (SELECT ProducerId FROM Producer WHERE UserId = @p1)" };
                 case CMModules.Discuss:

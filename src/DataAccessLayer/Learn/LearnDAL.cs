@@ -2,6 +2,7 @@ using PrivoRo.Models.Common;
 using PrivoRo.Models.Learn;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace PrivoRo.DataAccessLayer.Learn
@@ -16,7 +17,7 @@ namespace PrivoRo.DataAccessLayer.Learn
     {
         private const string TeacherColumns = "SELECT TeacherProfileId, UserId, TeacherName, ExpertiseId FROM TeacherProfile ";
         private const string LessonColumns = "SELECT LessonId, UserId, LessonName, CategoryId, LevelId, IsPublished FROM Lesson ";
-        private const string SeriesColumns = "SELECT SeriesId, LessonId, SeriesName, StartDate, EndDate, TimingFrom, TimingEnd FROM LessonSeries ";
+        private const string SeriesColumns = "SELECT SeriesId, LessonId, SeriesName, StartDate, EndDate, TimingFrom, TimingEnd, IsPublished FROM LessonSeries ";
         private const string SeriesStatusColumns = "SELECT SeriesStudentId AS UserJoinedSeriesId, SeriesId, StudentUserId, RequestedBy, Status, IsCompleted FROM SeriesStudent ";
         private const string TaskColumns = "SELECT TaskId, UserId, LessonId, SeriesId, AssignToId, Title, Comment, IsClosed, CreatedOn, SubmittedOn FROM LearnTask ";
         /// <summary>Lessons, one row per series, with the join record of the user @p0.</summary>
@@ -42,6 +43,9 @@ namespace PrivoRo.DataAccessLayer.Learn
             { PrivoRo.Models.Common.SeriesRequest.Approve, "Status = @p3 WHERE Status = @p4 AND RequestedBy <> @p2" },
             { PrivoRo.Models.Common.SeriesRequest.Completion, "IsCompleted = 1 WHERE Status = @p3 AND IsCompleted = 0" }
         };
+
+        /// <summary>The deletes of what goes with deleted lesson @p0: its series with their join records and tasks.</summary>
+        internal static readonly string LessonRows = SeriesRows("SELECT SeriesId FROM LessonSeries WHERE LessonId = @p0") + "; DELETE FROM LessonSeries WHERE LessonId = @p0";
 
         public LearnDAL()
         {
@@ -88,7 +92,7 @@ namespace PrivoRo.DataAccessLayer.Learn
         /// <summary>The request is seen by the one who asked and by the teacher.</summary>
         public CommonServiceResponse<AskPrivateLessonViewModel> GetPrivateLessonRequestDetail(long _Request, long UserId, int UserTimeStamp)
         {
-            return DbHelper.Found(DbHelper.Single<AskPrivateLessonViewModel>("SELECT TeacherUserId, CategoryIds, ExpertiseId, Message FROM PrivateLessonRequest "
+            return DbHelper.Found(DbHelper.Single<AskPrivateLessonViewModel>("SELECT UserId, TeacherUserId, CategoryIds, ExpertiseId, Message FROM PrivateLessonRequest "
                 + "WHERE PrivateLessonRequestId = @p0 AND @p1 IN (UserId, TeacherUserId)", _Request, UserId), "Private lesson request not found.");
         }
 
@@ -144,19 +148,29 @@ namespace PrivoRo.DataAccessLayer.Learn
         public CommonServiceResponse<bool> UpdateSeries(SeriesViewModel _Request, long UserId)
         {
             return DbHelper.Changed(DbHelper.Execute("UPDATE LessonSeries SET SeriesName = @p2, StartDate = @p3, EndDate = @p4, TimingFrom = @p5, TimingEnd = @p6 WHERE SeriesId = @p0 AND " + OwnLesson,
-                _Request.SeriesId, UserId, _Request.SeriesName, _Request.StartDate, _Request.EndDate, _Request.TimingFrom, _Request.TimingEnd), "Series not found.");
+                _Request.SeriesId, UserId, _Request.SeriesName, SeriesDate(_Request.StartDate), SeriesDate(_Request.EndDate), _Request.TimingFrom, _Request.TimingEnd), "Series not found.");
         }
 
-        /// <summary>Deletes the lesson with its series.</summary>
+        /// <summary>Deletes the lesson with its series, their join records and tasks.</summary>
         public CommonServiceResponse<bool> DeleteLesson(ModuleIdRequestModel _Request, long UserId)
         {
-            return DbHelper.Changed(DbHelper.Execute("DELETE FROM LessonSeries WHERE LessonId = @p0 AND " + OwnLesson + "; DELETE FROM Lesson WHERE LessonId = @p0 AND UserId = @p1",
-                _Request.ModuleId, UserId), "Lesson not found.");
+            int _Deleted = DbHelper.Execute("DELETE FROM Lesson WHERE LessonId = @p0 AND UserId = @p1", _Request.ModuleId, UserId);
+            if (_Deleted > 0)
+            {
+                DbHelper.Execute(LessonRows, _Request.ModuleId);
+            }
+            return DbHelper.Changed(_Deleted, "Lesson not found.");
         }
 
+        /// <summary>Deletes the series with its join records and tasks.</summary>
         public CommonServiceResponse<bool> DeleteSeries(ModuleIdRequestModel _Request, long UserId)
         {
-            return DbHelper.Changed(DbHelper.Execute("DELETE FROM LessonSeries WHERE SeriesId = @p0 AND " + OwnLesson, _Request.ModuleId, UserId), "Series not found.");
+            int _Deleted = DbHelper.Execute("DELETE FROM LessonSeries WHERE SeriesId = @p0 AND " + OwnLesson, _Request.ModuleId, UserId);
+            if (_Deleted > 0)
+            {
+                DbHelper.Execute(SeriesRows("@p0"), _Request.ModuleId);
+            }
+            return DbHelper.Changed(_Deleted, "Series not found.");
         }
 
         public CommonServiceResponse<bool> MakeLessonPublishUnPublish(MakePublishUnPublishRequest _Request, long UserId)
@@ -335,10 +349,10 @@ namespace PrivoRo.DataAccessLayer.Learn
                 _Request.UserJoinedSeriesId, UserId), "Series request not found.");
         }
 
-        /// <summary>The published (or own) lesson LessonId with its series SeriesId, or its first, and the caller's join record.</summary>
+        /// <summary>The published (or own) lesson LessonId with its published (or own) series SeriesId, or its first, and the caller's join record.</summary>
         public CommonServiceResponse<MyLessonViewModel> GetPromoteLessonDetail(PromoteLessonNotificationViewModel _Request, long UserId)
         {
-            return DbHelper.Found(DbHelper.Single<MyLessonViewModel>(MyLessonColumns + "WHERE l.LessonId = @p1 AND (@p2 = 0 OR s.SeriesId = @p2) AND (l.IsPublished = 1 OR l.UserId = @p0) ORDER BY s.SeriesId",
+            return DbHelper.Found(DbHelper.Single<MyLessonViewModel>(MyLessonColumns + "WHERE l.LessonId = @p1 AND (@p2 = 0 OR s.SeriesId = @p2) AND ((l.IsPublished = 1 AND s.IsPublished = 1) OR l.UserId = @p0) ORDER BY s.SeriesId",
                 UserId, _Request.LessonId, _Request.SeriesId), "Lesson not found.");
         }
 
@@ -354,7 +368,19 @@ namespace PrivoRo.DataAccessLayer.Learn
         {
             return DbHelper.Execute("INSERT INTO LessonSeries (LessonId, SeriesName, StartDate, EndDate, TimingFrom, TimingEnd, IPAddress, CreatedOn) "
                 + "SELECT LessonId, @p2, @p3, @p4, @p5, @p6, @p7, @p8 FROM Lesson WHERE LessonId = @p0 AND UserId = @p1",
-                LessonId, UserId, _Series.SeriesName, _Series.StartDate, _Series.EndDate, _Series.TimingFrom, _Series.TimingEnd, IPAddress, DbHelper.Now());
+                LessonId, UserId, _Series.SeriesName, SeriesDate(_Series.StartDate), SeriesDate(_Series.EndDate), _Series.TimingFrom, _Series.TimingEnd, IPAddress, DbHelper.Now());
+        }
+
+        /// <summary>A series date as yyyy-MM-dd, read as CommonValidations.ValidateDateTime reads it; the text as given when it is no date.</summary>
+        private static string SeriesDate(string Value)
+        {
+            return DateTime.TryParse(Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime _Date) ? _Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : Value;
+        }
+
+        /// <summary>The deletes of the join records and tasks of the series SeriesIds names (ids or a SELECT of them).</summary>
+        private static string SeriesRows(string SeriesIds)
+        {
+            return "DELETE FROM SeriesStudent WHERE SeriesId IN (" + SeriesIds + "); DELETE FROM LearnTask WHERE SeriesId IN (" + SeriesIds + ")";
         }
 
         /// <summary>A page of lessons, each with its series: all of them, or only the published ones.</summary>

@@ -124,8 +124,10 @@ namespace PrivoRo.Models.Learn
         public bool IsCompleted { get; set; }
     }
 
+    /// <summary>UserId is the student who asked, given back with the request.</summary>
     public class AskPrivateLessonViewModel
     {
+        public long UserId { get; set; }
         public long TeacherUserId { get; set; }
         public string CategoryIds { get; set; }
         public long ExpertiseId { get; set; }
@@ -158,6 +160,7 @@ namespace PrivoRo.Models.Learn
         public string EndDate { get; set; }
         public string TimingFrom { get; set; }
         public string TimingEnd { get; set; }
+        public bool IsPublished { get; set; }
     }
 
     public class SeriesStudentResponseViewModel
