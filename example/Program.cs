@@ -3,12 +3,15 @@ using PrivoRo.Models.Common;
 using PrivoRo.Models.User;
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace PrivoRo.Example
 {
     /// <summary>
-    /// Signs a user up and in through UserBL, as the service layer would, and reads the profile back. The
-    /// database, mails and outbox are left in the program's output folder.
+    /// Signs a user up through UserBL, as the service layer would, verifies the account with the link of the mailed
+    /// verification, signs in and reads the profile back. The database, mails and outbox are left in the program's
+    /// output folder.
     /// </summary>
     public static class Program
     {
@@ -24,6 +27,10 @@ namespace PrivoRo.Example
 
             CommonServiceResponse<SignUpSignInResult> _SignUp = _UserBL.UserSignUp(_User);
             Console.WriteLine("Sign-up: Result " + _SignUp.Result + ", user id " + _User.UserID + ", token " + _SignUp.Result_value?.AuthenticationToken);
+
+            string _Mail = File.ReadAllText(new DirectoryInfo("mail").GetFiles("*.eml").OrderBy(f => f.LastWriteTimeUtc).Last().FullName);
+            string _LinkId = Regex.Match(_Mail.Replace("=\r\n", string.Empty).Replace("=3D", "="), @"\?id=([A-Za-z0-9_-]+)").Groups[1].Value;
+            Console.WriteLine("Verification: Result " + _UserBL.SignupVerification(new VerificationViewModel() { VerificationToken = _LinkId }).Result);
 
             CommonServiceResponse<SignUpSignInResult> _SignIn = _UserBL.UserSignIn(new UserBasicInfoViewModel()
             {

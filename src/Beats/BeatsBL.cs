@@ -82,13 +82,11 @@ namespace PrivoRo.BusinessLayer.Beats
         {
             logger.Info("Business Logic engine: GetUserNotificationList function called.");
             CommonServiceResponse<CommonPagingResultContainer<List<NotificationViewModel>>> oResponse = new CommonServiceResponse<CommonPagingResultContainer<List<NotificationViewModel>>>();
-            // The request itself is not null-checked before Filter is read; a null request throws
-            // and ends in the catch with code 101.
             try
             {
                 // A missing filter is replaced with an empty one, so validation's module check
                 // does not fail on it.
-                if (_Request.Filter == null)
+                if (_Request != null && _Request.Filter == null)
                     _Request.Filter = new NotificationRequestViewModel();
                 string ValidationResult = ValidateGetUserNotificationList(_Request);
                 if (ValidationResult != string.Empty)
@@ -134,12 +132,12 @@ namespace PrivoRo.BusinessLayer.Beats
                 if (UserIds != string.Empty)
                 {
                     logger.Info(UserIds);
-                    // Each id is parsed with Convert.ToInt64. A non-numeric entry throws, which
-                    // marks the response as failed even when the data layer already redeemed.
-                    foreach (var Id in UserIds.Split(','))
+                    // Each id is parsed with Convert.ToInt64; empty entries, such as one a trailing
+                    // comma leaves, are skipped.
+                    foreach (var Id in UserIds.Split(',', StringSplitOptions.RemoveEmptyEntries))
                     {
-                        // Pushes go one by one; if one throws, the remaining users are not
-                        // notified.
+                        // Pushes go one by one; a failed one is logged by SendNotification, and the
+                        // remaining users are still notified.
                         MobileNotification.SendNotification(Convert.ToInt64(Id), NotificationId);
                     }
                 }
@@ -295,9 +293,7 @@ namespace PrivoRo.BusinessLayer.Beats
             {
                 if (oitem.ModuleId == 0)
                     return "ModuleId can not be blank.";
-                // This never returns for a non-null ModuleType, and throws if ModuleType is a null
-                // reference.
-                if (oitem.ModuleType.Equals(null))
+                if (oitem.ModuleType == 0)
                     return "Module type can not be blank.";
             }
 

@@ -551,9 +551,8 @@ namespace PrivoRo.BusinessLayer.Discuss
                 //Sending Notification....
                 if (TopicUserId > 0)
                 {
-                    // This runs after the comment has been stored. If it throws, the catch below
-                    // overwrites the data layer's response with error 101, so the caller sees a
-                    // failure even though the comment exists.
+                    // This runs after the comment has been stored. A failed send is logged by
+                    // SendNotification and leaves the data layer's response as it is.
                     MobileNotification.SendNotification(TopicUserId, (int)NotificationSendTo.TopicComment);
                 }
             }
@@ -866,8 +865,9 @@ namespace PrivoRo.BusinessLayer.Discuss
             try
             {
                 // The parsed value is thrown away. Only an ArgumentException matters here, and it
-                // is turned into the "not supported" message.
-                var parsedCommentType = (CommentType)Enum.Parse(typeof(CommentType), _Request.CommentType.ToString(), true);
+                // is turned into the "not supported" message. A type the enum does not define has
+                // no name, and parsing none throws ArgumentNullException, an ArgumentException.
+                var parsedCommentType = (CommentType)Enum.Parse(typeof(CommentType), Enum.GetName(typeof(CommentType), _Request.CommentType), true);
             }
             catch (ArgumentException)
             {

@@ -158,9 +158,8 @@ namespace PrivoRo.BusinessLayer.Learn
                 long NotificationId = 0;
                 _Response = _LearnDAL.AskForPrivateLesson(_Request, UserId, UserTimeStamp, IPAddress, out NotificationId);
 
-                // Only a positive id from the data layer triggers a push. If sending throws, the
-                // catch below changes the data layer's response to a failure even though the
-                // request has already been stored.
+                // Only a positive id from the data layer triggers a push. A failed send is logged
+                // by SendNotification and leaves the data layer's response as it is.
                 if (NotificationId > 0)
                 {
                     MobileNotification.SendNotification(NotificationId, 21);
@@ -680,12 +679,9 @@ namespace PrivoRo.BusinessLayer.Learn
                 // second argument 28.
                 if (NotificationIds != string.Empty)
                 {
-                    foreach (string StringNotificationId in NotificationIds.Split(','))
+                    foreach (string StringNotificationId in NotificationIds.Split(',', StringSplitOptions.RemoveEmptyEntries))
                     {
-                        // An empty or non-numeric piece, such as one left by a trailing comma in
-                        // "12,", makes Convert.ToInt64 throw. The catch then reports failure even
-                        // though the data layer call has already run and the notifications before
-                        // that piece have already gone out.
+                        // An empty piece, such as one left by a trailing comma in "12,", is skipped.
                         MobileNotification.SendNotification(Convert.ToInt64(StringNotificationId), 28);
                     }
                 }
@@ -753,9 +749,8 @@ namespace PrivoRo.BusinessLayer.Learn
                 long NotificationId = 0;
                 _Response = _LearnDAL.CloseTask(_TaskReplyViewModel, UserId, out NotificationId);
 
-                // The notification is sent only after the data layer has closed the task. An
-                // exception while sending turns the reported result into a failure even though the
-                // task is already closed.
+                // The notification is sent only after the data layer has closed the task. A failed
+                // send is logged by SendNotification and leaves the reported result as it is.
                 if (NotificationId > 0)
                 {
                     MobileNotification.SendNotification(NotificationId, 30);
@@ -922,7 +917,7 @@ namespace PrivoRo.BusinessLayer.Learn
                 _Response = _LearnDAL.SubmitTask(_Request, UserId, IPAddress, out NotificationId);
 
                 // As in CloseTask, the reply has already been saved when the notification is sent,
-                // so an exception from sending makes a saved submission appear to have failed.
+                // and a failed send leaves the reported result as it is.
                 if (NotificationId > 0)
                 {
                     MobileNotification.SendNotification(NotificationId, 29);

@@ -76,9 +76,12 @@ namespace PrivoRo.BusinessLayer.Lute
         {
             logger.Info("Business Logic engine: BuyLute function called.");
             CommonServiceResponse<string> _Result = new CommonServiceResponse<string>();
-            _Request.TransactionType = "credit";
-            _Request.ModuleType = 1;
-            _Request.ModuleId = UserId;
+            if (_Request != null)
+            {
+                _Request.TransactionType = "credit";
+                _Request.ModuleType = 1;
+                _Request.ModuleId = UserId;
+            }
             string valMsg = ValidateBuyLute(_Request);
             if (valMsg != string.Empty)
             {
@@ -188,7 +191,7 @@ namespace PrivoRo.BusinessLayer.Lute
         {
             if (_Request == null) { return "Request parameter is not initialized properly."; }
             if (_Request.PageIndex == 0) { return "Page index can not be blank."; }
-            if (Convert.ToInt64(_Request.Filter.WalletId) == 0) { return "Wallet id can not be blank."; }
+            if (Convert.ToInt64(_Request.Filter?.WalletId) == 0) { return "Wallet id can not be blank."; }
             return string.Empty;
         }
 

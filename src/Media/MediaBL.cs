@@ -37,6 +37,10 @@ namespace PrivoRo.BusinessLayer.Media
             DeleteMediaRequest deleteMediaRequest = new DeleteMediaRequest();
             FileServerCommunicator _CommServerCommunicator = new FileServerCommunicator();
             UploadMediaResult uploadMediaResult = _CommServerCommunicator.UploadMediaContentOnS3(_Request, UserId);
+            if (!uploadMediaResult.Result)
+            {
+                return UploadFailure();
+            }
             _Request.MediaURL = uploadMediaResult.MediaURL;
             _Request.MediaURL_S = uploadMediaResult.MediaURL_S;
             _Request.MediaURL_T = uploadMediaResult.MediaURL_T;
@@ -79,6 +83,10 @@ namespace PrivoRo.BusinessLayer.Media
             }
             FileServerCommunicator _CommServerCommunicator = new FileServerCommunicator();
             UploadMediaResult uploadMediaResult = _CommServerCommunicator.UploadMediaContentOnS3(_Request, UserId);
+            if (!uploadMediaResult.Result)
+            {
+                return UploadFailure();
+            }
             _Request.MediaURL = uploadMediaResult.MediaURL;
             _Request.MediaURL_S = uploadMediaResult.MediaURL_S;
             _Request.MediaURL_T = uploadMediaResult.MediaURL_T;
@@ -131,22 +139,34 @@ namespace PrivoRo.BusinessLayer.Media
             return _MediaDAL.DeleteMediaDetail(_Request.ModuleId.ToString(), UserId);
         }
 
+        /// <summary>
+        /// The answer when the file server did not store the media; nothing is saved then.
+        /// </summary>
+        private static CommonServiceResponse<MediaViewModel> UploadFailure()
+        {
+            return new CommonServiceResponse<MediaViewModel>
+            {
+                Result = (int)Result.Failure,
+                Error_value = new CommonCustomError { ErrorCode = (int)ErrorCode.SystemGeneralError, ErrorText = "Media could not be uploaded." }
+            };
+        }
+
         #region Validation Method
         private string ValidateUpdateSingleMediaType(UploadMediaRequest _Request)
         {
             if (_Request.FileContents.Length == 0) { return "Media content can not be blank."; }
-            if(_Request.Module.Equals(null)) { return "Module can not be blank.";  }
+            if(_Request.Module == CMModules.None) { return "Module can not be blank.";  }
             if (_Request.ModuleId == 0) { return "ModuleId can not be blank.";  }
-            if (_Request.TypeOfMedia.Equals(null)) { return "Media type can not be blank."; }
+            if (_Request.TypeOfMedia == 0) { return "Media type can not be blank."; }
             return string.Empty;
         }
 
         private string ValidateUploadMedia(UploadMediaRequest _Request)
         {
             if (_Request.FileContents.Length == 0) { return "Media content can not be blank."; }
-            if (_Request.Module.Equals(null)) { return "Module can not be blank."; }
+            if (_Request.Module == CMModules.None) { return "Module can not be blank."; }
             logger.Info("23.1");
-            if (_Request.TypeOfMedia.Equals(null)) { return "Media type can not be blank."; }
+            if (_Request.TypeOfMedia == 0) { return "Media type can not be blank."; }
             return string.Empty;
         }
         private string ValidateDeleteMediaDetail(List<ModuleIdRequestModel> _Request)
@@ -169,9 +189,9 @@ namespace PrivoRo.BusinessLayer.Media
         private string ValidateUpdateMultipleMediaType(UploadMediaRequest _Request)
         {
             if (_Request.FileContents.Length == 0) { return "Media content can not be blank."; }
-            if (_Request.Module.Equals(null)) { return "Module can not be blank."; }
+            if (_Request.Module == CMModules.None) { return "Module can not be blank."; }
             if (_Request.ModuleId == 0) { return "ModuleId can not be blank."; }
-            if (_Request.TypeOfMedia.Equals(null)) { return "Media type can not be blank."; }
+            if (_Request.TypeOfMedia == 0) { return "Media type can not be blank."; }
             return string.Empty;
         }
         #endregion

@@ -76,7 +76,7 @@ namespace PrivoRo.BusinessLayer.OffenceData
             {
                 return "Owner id can not be blank.";
             }
-            else if (_Request.ModuleType.Equals(null))
+            else if (_Request.ModuleType == 0)
             {
                 return "Type can not be blank.";
             }

@@ -204,8 +204,8 @@ namespace PrivoRo.BusinessLayer.Patronage
                 CommonServiceResponse<bool> _DALResponse = new CommonServiceResponse<bool>();
                 _DALResponse = _PatronageDAL.ArtistFollowUnFollow(_Request, UserId);
                 // Only after a successful follow or unfollow (Result 1) is the profile reloaded,
-                // so the caller gets the updated follow state. Otherwise the empty response built
-                // above is returned, with its default Result and no error set.
+                // so the caller gets the updated follow state. Otherwise the data layer's result
+                // and error are returned.
                 if (_DALResponse.Result == 1)
                 {
                     ModuleIdRequestModel _ModuleRequest = new ModuleIdRequestModel();
@@ -213,6 +213,11 @@ namespace PrivoRo.BusinessLayer.Patronage
                     // lookup.
                     _ModuleRequest.ModuleId = _Request.ArtistProfileId;
                     _Response = _PatronageDAL.GetArtistProfileDetail(_ModuleRequest, UserId);
+                }
+                else
+                {
+                    _Response.Result = _DALResponse.Result;
+                    _Response.Error_value = _DALResponse.Error_value;
                 }
                 return _Response;
             }
@@ -523,7 +528,8 @@ namespace PrivoRo.BusinessLayer.Patronage
             CommonServiceResponse<string> _Response = new CommonServiceResponse<string>();
             // Module is forced to ArtistLuteSponsored before validation, so any client-supplied
             // module is ignored.
-            _Request.Module = CMModules.ArtistLuteSponsored;
+            if (_Request != null)
+                _Request.Module = CMModules.ArtistLuteSponsored;
             // ModuleId, StartDate and EndDate must all be non-zero; dates are numeric, so 0 stands
             // for blank.
             string ValidationText = ValidateAddDonationSubscription(_Request);

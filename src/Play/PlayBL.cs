@@ -149,9 +149,8 @@ namespace PrivoRo.BusinessLayer.Play
                 // but the response keeps its result.
                 if (toBeMakeToUserId > 0)
                 {
-                    // This runs after the data layer has returned. If sending throws, the catch
-                    // block still marks the response as failed, even though the data layer call
-                    // has already finished.
+                    // This runs after the data layer has returned. A failed send is logged by
+                    // SendNotification and leaves the response as it is.
                     Utilities.PushNotification.MobileNotification.SendNotification(toBeMakeToUserId, (int)NotificationType.Performance_Interest_Added);
                 }
             }

@@ -380,9 +380,8 @@ namespace PrivoRo.BusinessLayer.Record
                 // suppresses the push below.
                 Int64 getProducerUserId = 0;
                 _Result = _RecordDAL.CreateTestimonial(_Request, UserId, IPAddress, ref getProducerUserId);
-                // The notification is sent only after the DAL call returns. If SendNotification
-                // throws, the catch below sets Result = 0 and code 101 even though the DAL call
-                // had already completed.
+                // The notification is sent only after the DAL call returns. A failed send is
+                // logged by SendNotification and leaves the DAL's result as it is.
                 if (getProducerUserId > 0)
                 {
                     MobileNotification.SendNotification(getProducerUserId, (int)PushNotificationEnums.Testimonial_Add_Band);
@@ -729,7 +728,7 @@ namespace PrivoRo.BusinessLayer.Record
                     return _Result;
                 }
                 // Filled by the DAL through ref. A value of 0 means no push is sent. A push
-                // failure turns the whole response into code 101, as in CreateTestimonial.
+                // failure leaves the DAL's result as it is, as in CreateTestimonial.
                 Int64 getProducerUserId = 0;
                 _Result = _RecordDAL.ShareMediaWithMember(_Request, UserId, IPAddress, ref getProducerUserId);
                 if (getProducerUserId > 0)

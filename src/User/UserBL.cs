@@ -96,8 +96,11 @@ namespace PrivoRo.BusinessLayer.User
                             }
                         }
 
-                        _ReturnResponse.Result = 1;
-                        _ReturnResponse.Result_value = new SignUpSignInResult() { AuthenticationToken = AuthenticationToken };
+                        if (!isAlreadyVerifyed || _ReturnResponse.Result == 1)
+                        {
+                            _ReturnResponse.Result = 1;
+                            _ReturnResponse.Result_value = new SignUpSignInResult() { AuthenticationToken = AuthenticationToken };
+                        }
                     }
                 }
                 else
@@ -111,7 +114,7 @@ namespace PrivoRo.BusinessLayer.User
                     logger.Info("LastName: " + _UserInformation.LastName);
                     logger.Info("Birthday: " + _UserInformation.Birthday);
                     logger.Info("Gender: " + _UserInformation.Gender.ToString());
-                    logger.Info("ServiceToken: " + _UserInformation.ServiceToken);
+                    logger.Info("ServiceToken given: " + !string.IsNullOrEmpty(_UserInformation.ServiceToken));
                     logger.Info("AccountType: " + _UserInformation.AccountType.ToString());
 
                     _UserInformation.UserID = UserId;
@@ -132,11 +135,8 @@ namespace PrivoRo.BusinessLayer.User
                     {
                         if (_UserInformation.AccountType.Equals(UserAccountType.Email))
                         {
-                            //do email verification request
-                            VerificationViewModel _Request = new VerificationViewModel();
-                            _Request.UserId = _UserInformation.UserID;
-                            _Request.VerificationToken = _VerificationToken;
-                            _UserDAL.SignupVerification(_Request);
+                            //send email verification link
+                            SendSignupEmailVerificationNotification(_UserInformation.UserName, _UserInformation.UserID, _VerificationToken);
 
                             AuthenticationToken = GenerateAuthenticationToken();
                             _ReturnResponse = _UserDAL.GetAuthenticationToken(_UserInformation.UserID, _UserInformation.AccountType, AuthenticationToken);
@@ -692,9 +692,25 @@ namespace PrivoRo.BusinessLayer.User
                 return _ReturnResponse;
             }
 
-            string tokenString = GenerateCryptograhy.Decrypt(_Request.VerificationToken);
-            long _userId = Convert.ToInt64(tokenString.Split('_')[0]);
-            string _token = Convert.ToString(tokenString.Split('_')[1]);
+            long _userId;
+            string _token;
+            try
+            {
+                string tokenString = GenerateCryptograhy.Decrypt(_Request.VerificationToken);
+                _userId = Convert.ToInt64(tokenString.Split('_')[0]);
+                _token = Convert.ToString(tokenString.Split('_')[1]);
+            }
+            catch (Exception _Exe)
+            {
+                logger.Error(_Exe);
+                _ReturnResponse.Result = 0;
+                _ReturnResponse.Error_value = new CommonCustomError()
+                {
+                    ErrorCode = (int)ErrorCodes.InvalideRequest,
+                    ErrorText = "The verification code is not valid."
+                };
+                return _ReturnResponse;
+            }
             return _UserDAL.VerifyUserContact(_token, _userId, 4);
         }
 

@@ -7,6 +7,7 @@ using PrivoRo.Models.Notification;
 using PrivoRo.Models.Read;
 using PrivoRo.Utilities.PushNotification;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -30,6 +31,23 @@ namespace PrivoRo.Tests
         private static RedeemBeatRequestModel Redeem(long MasterId, params (int Type, long Id)[] Items)
         {
             return new RedeemBeatRequestModel() { RedeemBeatMasterId = MasterId, ItemToPromote = Items.Select(i => new ItemToPromoteViewModel() { ModuleType = i.Type, ModuleId = i.Id }).ToList() };
+        }
+
+        /// <summary>Runs the call while the push service fails: the outbox's push.txt is a folder then.</summary>
+        private static T PushDown<T>(System.Func<T> Call)
+        {
+            string _Push = Path.Combine("outbox", "push.txt");
+            File.Move(_Push, _Push + ".kept");
+            Directory.CreateDirectory(_Push);
+            try
+            {
+                return Call();
+            }
+            finally
+            {
+                Directory.Delete(_Push);
+                File.Move(_Push + ".kept", _Push);
+            }
         }
 
         private List<NotificationViewModel> Notifications(long UserId)
@@ -90,6 +108,11 @@ namespace PrivoRo.Tests
             Assert.Equal((int)Constants.NOTIFICATION_TYPE.RECEIVE_BEAT, Notifications(_Payee).Single().NotificationType);
             Assert.Equal(80f, _BeatsBL.GetUserBeatsAndNotificationDetails(_Payee).Result_value.BeatsDetail.TotalBeats);
             Assert.Equal(_UserId, Passbook(_Payee, 1)[0].OtherUserId);
+
+            CommonServiceResponse<float> _Unpushed = PushDown(() => _BeatsBL.RedeemBeats(Redeem(1, ((int)CMModules.Read, AddArticle(_Author)), ((int)CMModules.Read, AddArticle(_Musician))), _UserId));
+            Assert.Equal((1, 20f), (_Unpushed.Result, _Unpushed.Result_value));
+            Assert.Equal(2, Notifications(_Musician).Count);
+            Assert.Equal(1, PushDown(() => _BeatsBL.PayBeats(new BeatsExchangeViewModel() { UserId = _Payee, Beats = 5 }, _UserId)).Result);
         }
 
         [Fact]
@@ -152,7 +175,7 @@ namespace PrivoRo.Tests
 
             Assert.Equal("Beat Type can not be blank.", _BeatsBL.GetBeatPassbookDetail(new CommonPagingFilterRequest<int>() { PageIndex = 1 }, _UserId).Error_value.ErrorText);
             Assert.Equal("Page index can not be blank.", _BeatsBL.GetUserNotificationList(new CommonPagingFilterRequest<NotificationRequestViewModel>(), _UserId).Error_value.ErrorText);
-            Assert.Equal(101, _BeatsBL.GetUserNotificationList(null, _UserId).Error_value.ErrorCode);
+            Assert.Equal("Request parameter is not initialized properly.", _BeatsBL.GetUserNotificationList(null, _UserId).Error_value.ErrorText);
             Assert.Equal("Notification id can not be blank.", _BeatsBL.UpdateNotificationMessageSeen(new NotificationSeenRequestViewModel(), _UserId).Error_value.ErrorText);
             Assert.Equal("Request parameter is not initialized properly.", _BeatsBL.RedeemBeats(new RedeemBeatRequestModel() { RedeemBeatMasterId = 1 }, _UserId).Error_value.ErrorText);
         }

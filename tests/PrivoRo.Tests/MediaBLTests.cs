@@ -62,6 +62,12 @@ namespace PrivoRo.Tests
             Assert.Equal("10.0.0.7", DbHelper.Scalar<string>("SELECT IPAddress FROM Media WHERE MediaId = @p0", _Gallery.MediaId));
             Assert.Equal(new[] { _Second.MediaId, _Gallery.MediaId }, BandImages(_BandId));
             Assert.Equal("ModuleId can not be blank.", _MediaBL.UpdateMultipleMediaType(Upload(0, 5), _UserId, "ip").Error_value.ErrorText);
+
+            long _Unstored = NewBand(_UserId);
+            File.WriteAllText(Path.Combine("media", "Band", _Unstored.ToString()), "a file where the band's folder would be");
+            Assert.Equal("Media could not be uploaded.", _MediaBL.UpdateSingleMediaType(Upload(_Unstored, 6), _UserId).Error_value.ErrorText);
+            Assert.Equal(0, _MediaBL.UpdateMultipleMediaType(Upload(_Unstored, 7), _UserId, "ip").Result);
+            Assert.Empty(BandImages(_Unstored));
         }
 
         [Fact]

@@ -117,7 +117,7 @@ namespace PrivoRo.Tests
             Assert.Equal(new[] { _Seen, _ArtistProfileId }, _PatronageBL.GetRecentArtistList(new CommonPagingFilterRequest<long>(), _Fan).Result_value.SearchResult.Select(a => a.ArtistProfileId));
 
             CommonServiceResponse<ArtistProfileViewModel> _Missing = _PatronageBL.ArtistFollowUnFollow(new ArtistFollowUnFollowViewModel() { ArtistProfileId = -1 }, _Fan);
-            Assert.Equal((0, null), (_Missing.Result, _Missing.Error_value));
+            Assert.Equal((0, "Artist profile not found."), (_Missing.Result, _Missing.Error_value.ErrorText));
         }
 
         [Fact]
@@ -184,6 +184,7 @@ namespace PrivoRo.Tests
 
             _PatronageBL.DeleteDonationPlanDetail(Id(_PlanId), _Owner);
             Assert.Equal("Donation plan not found.", _PatronageBL.AddDonationSubscription(new BookArtistDonationViewModel() { ModuleId = _PlanId, StartDate = 100, EndDate = 200 }, _Patron).Error_value.ErrorText);
+            Assert.Equal("Request parameter is not initialized properly.", _PatronageBL.AddDonationSubscription(null, _Patron).Error_value.ErrorText);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,7 +12,7 @@ using Xunit;
 namespace PrivoRo.Tests
 {
     /// <summary>
-    /// The test run's database file, mail pickup folder and outbox start empty in the test output folder; users
+    /// The test run's database file, mail pickup folder, outbox and media store start empty in the test output folder; users
     /// are signed up through UserBL as the service would.
     /// </summary>
     public static class TestData
@@ -21,7 +22,7 @@ namespace PrivoRo.Tests
         {
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             File.Delete("privoro-tests.db");
-            foreach (string _Folder in new[] { "mail", "outbox" })
+            foreach (string _Folder in new[] { "mail", "outbox", "media" })
             {
                 if (Directory.Exists(_Folder))
                 {
@@ -35,7 +36,7 @@ namespace PrivoRo.Tests
             return Guid.NewGuid().ToString("N") + "@test.example";
         }
 
-        /// <summary>Signs up (and so verifies) a new e-mail account with an Android device; returns its request.</summary>
+        /// <summary>Signs up a new e-mail account with an Android device and verifies it with the mailed link; returns its request.</summary>
         public static UserBasicInfoViewModel SignUp(string FirstName = "Ana")
         {
             UserBasicInfoViewModel _User = new UserBasicInfoViewModel()
@@ -44,12 +45,19 @@ namespace PrivoRo.Tests
                 LastName = "Pop", DeviceType = "android", DeviceToken = Guid.NewGuid().ToString("N")
             };
             Assert.Equal(1, new UserBL().UserSignUp(_User).Result);
+            Assert.Equal(1, new UserBL().SignupVerification(new VerificationViewModel() { VerificationToken = LinkId(LastMailTo(_User.UserName)) }).Result);
             return _User;
         }
 
         public static long NewUserId(string FirstName = "Ana")
         {
             return SignUp(FirstName).UserID;
+        }
+
+        /// <summary>The id of the verification link in a mail.</summary>
+        public static string LinkId(string Mail)
+        {
+            return Regex.Match(Mail, @"\?id=([A-Za-z0-9_-]+)").Groups[1].Value;
         }
 
         /// <summary>The text of the last mail to the address, soft line breaks and =3D of quoted-printable undone.</summary>

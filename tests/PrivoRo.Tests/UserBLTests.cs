@@ -16,18 +16,13 @@ namespace PrivoRo.Tests
     {
         private readonly UserBL _UserBL = new UserBL();
 
-        private static string LinkId(string Mail)
-        {
-            return Regex.Match(Mail, @"\?id=([A-Za-z0-9_-]+)").Groups[1].Value;
-        }
-
         private CommonServiceResponse<SignUpSignInResult> SignIn(string UserName, string Password)
         {
             return _UserBL.UserSignIn(new UserBasicInfoViewModel() { UserName = UserName, Password = Password, AccountType = UserAccountType.Email, DeviceType = "ios", DeviceToken = "d" + UserName });
         }
 
         [Fact]
-        public void SignUpWithEmailSignsInAtOnceAndWritesTheUserIdBack()
+        public void SignUpWithEmailGivesATokenAndMailsTheLinkThatSignInWaitsFor()
         {
             UserBasicInfoViewModel _User = new UserBasicInfoViewModel() { UserName = TestData.NewEmail(), Password = "secret", AccountType = UserAccountType.Email, FirstName = "Ana", DeviceType = "android", DeviceToken = "dev" };
 
@@ -36,6 +31,8 @@ namespace PrivoRo.Tests
             Assert.Equal(1, _Response.Result);
             Assert.True(_User.UserID > 0);
             Assert.Equal(_User.UserID, _UserBL.IsAuthenticationTokenValid(_Response.Result_value.AuthenticationToken).Result_value);
+            Assert.Equal(103, SignIn(_User.UserName, "secret").Error_value.ErrorCode);
+            Assert.Equal(1, _UserBL.SignupVerification(new VerificationViewModel() { VerificationToken = TestData.LinkId(TestData.LastMailTo(_User.UserName)) }).Result);
             Assert.Equal("User account with this email already exist.", _UserBL.UserSignUp(_User).Error_value.ErrorText);
             _User.UserName = _User.UserName.ToUpperInvariant();
             Assert.Equal("User account with this email already exist.", _UserBL.UserSignUp(_User).Error_value.ErrorText);
@@ -63,7 +60,7 @@ namespace PrivoRo.Tests
             UserBasicInfoViewModel _User = TestData.SignUp();
 
             CommonServiceResponse<long> _Resent = _UserBL.ResendSignupVerificationToken(new UserBasicInfoViewModel() { UserName = _User.UserName, AccountType = UserAccountType.Email });
-            string _Link = LinkId(TestData.LastMailTo(_User.UserName));
+            string _Link = TestData.LinkId(TestData.LastMailTo(_User.UserName));
 
             Assert.Equal(_User.UserID, _Resent.Result_value);
             Assert.Equal(1, _UserBL.SignupVerification(new VerificationViewModel() { VerificationToken = _Link }).Result);
@@ -175,7 +172,7 @@ namespace PrivoRo.Tests
 
             long _EmailId = _UserBL.CreateEmailIdWithVerificationCode(new UserEmailIdViewModel() { EmailAddress = _Address }, _UserId, "127.0.0.1").Result_value;
             Assert.Equal(1, _UserBL.ResendContactVerification(new SetContactPrimaryViewModel() { ContactId = _EmailId, ContactType = 1 }, _UserId).Result);
-            Assert.Equal(1, _UserBL.VerifyEmailVerificationCode(new VerificationViewModel() { VerificationToken = LinkId(TestData.LastMailTo(_Address)) }).Result);
+            Assert.Equal(1, _UserBL.VerifyEmailVerificationCode(new VerificationViewModel() { VerificationToken = TestData.LinkId(TestData.LastMailTo(_Address)) }).Result);
 
             string _Phone = "7" + _UserId.ToString("D8");
             Assert.True(_UserBL.CreatePhoneNumberWithVerificationCode(new UserPhoneViewModel() { PhoneNumber = _Phone, CountryCode = "+40" }, _UserId, "127.0.0.1").Result_value > 0);
