@@ -875,7 +875,6 @@ namespace PrivoRo.BusinessLayer.Discuss
             }
 
             // Text comments need CommentText, and Audio, Video and Image comments need MediaURL.
-            // Any other CommentType passes without a content check.
             if (_Request.CommentType == CommentType.Text)
             {
                 if (string.IsNullOrEmpty(_Request.CommentText))
