@@ -407,7 +407,7 @@ namespace PrivoRo.BusinessLayer.Learn
             try
             {
                 //Validate entered request properties
-                string ValidationString = MakeLessonPublishUnPublish(_Request);
+                string ValidationString = ValidateMakeLessonPublishUnPublish(_Request);
                 if (ValidationString != string.Empty)
                 {
                     _Response.Result = (int)ServiceResult.Failure;
@@ -439,7 +439,7 @@ namespace PrivoRo.BusinessLayer.Learn
             try
             {
                 //Validate entered request properties
-                string ValidationString = MakeSeriesPublishUnPublish(_Request);
+                string ValidationString = ValidateMakeSeriesPublishUnPublish(_Request);
                 if (ValidationString != string.Empty)
                 {
                     _Response.Result = (int)ServiceResult.Failure;
@@ -1509,7 +1509,7 @@ namespace PrivoRo.BusinessLayer.Learn
             return string.Empty;
         }
 
-        private string MakeLessonPublishUnPublish(MakePublishUnPublishRequest _Request)
+        private string ValidateMakeLessonPublishUnPublish(MakePublishUnPublishRequest _Request)
         {
             if (_Request == null)
             {
@@ -1524,7 +1524,7 @@ namespace PrivoRo.BusinessLayer.Learn
             return string.Empty;
         }
 
-        private string MakeSeriesPublishUnPublish(MakePublishUnPublishRequest _Request)
+        private string ValidateMakeSeriesPublishUnPublish(MakePublishUnPublishRequest _Request)
         {
             if (_Request == null)
             {
@@ -1540,10 +1540,10 @@ namespace PrivoRo.BusinessLayer.Learn
         }
 
         /// <summary>
-        /// Returns false for 0 and true for any other value, whatever the name suggests. Neither
+        /// Returns false for 0 and true for any other value. Neither
         /// overload is called in this class.
         /// </summary>
-        private bool IsNullOrZero(int value)
+        private bool IsNotZero(int value)
         {
             if (Convert.ToInt32(value) == 0)
             {
@@ -1553,7 +1553,7 @@ namespace PrivoRo.BusinessLayer.Learn
             return true;
         }
 
-        private bool IsNullOrZero(long value)
+        private bool IsNotZero(long value)
         {
             if (Convert.ToInt64(value) == 0)
             {
@@ -1737,15 +1737,15 @@ namespace PrivoRo.BusinessLayer.Learn
                 return "Assign to id can not be blank.";
             }
 
-            // The variable is named TaskId but holds the parsed AssignToIds. That value must be
+            // AssignToId holds the parsed AssignToIds. That value must be
             // exactly one non-zero number: "7" passes, while "7,9", "abc" or "0" leave it at 0 and
             // the request is rejected. ListTask does not apply this rule and accepts a comma
             // separated list.
-            long TaskId = 0;
+            long AssignToId = 0;
             // TryParse leaves 0 in place when parsing fails, so the check below rejects both
             // unparsable and zero values.
-            long.TryParse(_Request.AssignToIds, out TaskId);
-            if (TaskId == 0)
+            long.TryParse(_Request.AssignToIds, out AssignToId);
+            if (AssignToId == 0)
             {
                 return "Assign to id can not be blank.";
             }
