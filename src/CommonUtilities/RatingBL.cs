@@ -196,8 +196,7 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             {
                 return "Rating should be between 1 to 5.";
             }
-            // The module value is read but never checked, so any module passes this validator.
-            var _Module = _Request.Module;
+            // The module value is never checked, so any module passes this validator.
             if (_Request.ModuleId == 0)
             {
                 return "Module id can not be blank.";
@@ -237,7 +236,6 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             {
                 return "Rating should be between 1 to 5.";
             }
-            var _Module = _Request.Module;
             if (_Request.ModuleId == 0)
             {
                 return "Module id can not be blank.";
@@ -263,7 +261,6 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             {
                 return "Rating value can not be blank.";
             }
-            var _Module = _Request.Module;
 
             return string.Empty;
         }
@@ -286,7 +283,6 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             }
             // Filter is dereferenced without a null check. A null Filter throws a
             // NullReferenceException, which the caller turns into code 101.
-            var _Module = _Request.Filter.Module;
             if (_Request.Filter.ModuleId == 0)
             {
                 return "ModuleId can not be blank.";

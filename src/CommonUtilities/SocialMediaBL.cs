@@ -348,16 +348,15 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             // code 101. An empty list passes and reaches the data layer.
             foreach (SoundCloudTrackViewModel _item in _Request)
             {
-                var _Module = _item.Module;
                 try
                 {
                     // This only confirms that the module's string form parses back into a
                     // CMModules name, ignoring case. The parsed value is discarded. An undefined
                     // numeric enum value becomes a digit string, which Enum.Parse accepts, so it
                     // is not rejected here.
-                    CMModules CMModuleObj = (CMModules)Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
+                    Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
                 }
-                catch (ArgumentException ex)
+                catch (ArgumentException)
                 {
                     opResult = "Given module name is not supported.";
                     break;
@@ -390,12 +389,11 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             // with the same rules, and no record id is required here.
             foreach (UpdateSoundCloudTrackViewModel _item in _Request)
             {
-                var _Module = _item.Module;
                 try
                 {
-                    CMModules CMModuleObj = (CMModules)Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
+                    Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
                 }
-                catch (ArgumentException ex)
+                catch (ArgumentException)
                 {
                     opResult = "Given module name is not supported.";
                     break;
@@ -435,14 +433,13 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             {
                 return "Request parameter is not initialized properly.";
             }
-            var _Module = _Request.Filter.Module;
             try
             {
                 // Unlike the publish and delete validators, a module of CMModules.None passes this
                 // check, because None is itself a defined name.
-                CMModules CMModuleObj = (CMModules)Enum.Parse(typeof(CMModules), _Request.Filter.Module.ToString(), true);
+                Enum.Parse(typeof(CMModules), _Request.Filter.Module.ToString(), true);
             }
-            catch (ArgumentException ex)
+            catch (ArgumentException)
             {
                 return "Given module name is not supported.";
             }
@@ -466,12 +463,11 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             // throws and becomes code 101. An empty list passes.
             foreach (YouTubeVideoViewModel _item in _Request)
             {
-                var _Module = _item.Module;
                 try
                 {
-                    CMModules CMModuleObj = (CMModules)Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
+                    Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
                 }
-                catch (ArgumentException ex)
+                catch (ArgumentException)
                 {
                     opResult = "Given module name is not supported.";
                     break;
@@ -504,12 +500,11 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             // item.
             foreach (UpdateYouTubeVideoViewModel _item in _Request)
             {
-                var _Module = _item.Module;
                 try
                 {
-                    CMModules CMModuleObj = (CMModules)Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
+                    Enum.Parse(typeof(CMModules), _item.Module.ToString(), true);
                 }
-                catch (ArgumentException ex)
+                catch (ArgumentException)
                 {
                     opResult = "Given module name is not supported.";
                     break;
@@ -550,12 +545,11 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             {
                 return "Request parameter is not initialized properly.";
             }
-            var _Module = _Request.Filter.Module;
             try
             {
-                CMModules CMModuleObj = (CMModules)Enum.Parse(typeof(CMModules), _Request.Filter.Module.ToString(), true);
+                Enum.Parse(typeof(CMModules), _Request.Filter.Module.ToString(), true);
             }
-            catch (ArgumentException ex)
+            catch (ArgumentException)
             {
                 return "Given module name is not supported.";
             }

@@ -861,13 +861,12 @@ namespace PrivoRo.BusinessLayer.Discuss
                 return "Request parameter is not initialized properly.";
             }
 
-            var _CommentType = _Request.CommentType;
             try
             {
                 // The parsed value is thrown away. Only an ArgumentException matters here, and it
                 // is turned into the "not supported" message. A type the enum does not define has
                 // no name, and parsing none throws ArgumentNullException, an ArgumentException.
-                var parsedCommentType = (CommentType)Enum.Parse(typeof(CommentType), Enum.GetName(typeof(CommentType), _Request.CommentType), true);
+                Enum.Parse(typeof(CommentType), Enum.GetName(typeof(CommentType), _Request.CommentType), true);
             }
             catch (ArgumentException)
             {
