@@ -110,7 +110,7 @@ namespace PrivoRo.BusinessLayer.Booking
                 string subject = string.Empty;
                 string bodytext = string.Empty;
                 string sendMessageBody = string.Empty;
-                string subjectRemember = string.Empty;
+                string subjectSiteTeam = string.Empty;
 
                 var EmailContent = new System.Data.DataSet();
                 // The e-mail template file path comes from the EmailContentFilePath app setting; a
@@ -129,7 +129,7 @@ namespace PrivoRo.BusinessLayer.Booking
                     if (EmailContent.Tables["EmailContent"].Rows[j]["EmailId"].ToString() == "5")
                     {
 
-                        subjectRemember = EmailContent.Tables["EmailContent"].Rows[j]["EmailSubject"].ToString();
+                        subjectSiteTeam = EmailContent.Tables["EmailContent"].Rows[j]["EmailSubject"].ToString();
                         sendMessageBody = EmailContent.Tables["EmailContent"].Rows[j]["EmailBody"].ToString();
                         break;
 
@@ -147,10 +147,10 @@ namespace PrivoRo.BusinessLayer.Booking
                 oEmail.SendMailMessage(lstTo, null, null, subject, bodytext);
 
                 //sending mail to the site team.
-                List<string> lstTo1 = new List<string>();
-                lstTo1.Add("info@bandspace.example");
-                lstTo1.Add("staff.member@bandspace.example");
-                return oEmail.SendMailMessage(lstTo1, null, null, subjectRemember, sendMessageBody);
+                List<string> lstToSiteTeam = new List<string>();
+                lstToSiteTeam.Add("info@bandspace.example");
+                lstToSiteTeam.Add("staff.member@bandspace.example");
+                return oEmail.SendMailMessage(lstToSiteTeam, null, null, subjectSiteTeam, sendMessageBody);
             }
             catch (Exception ex)
             {

@@ -147,7 +147,7 @@ namespace PrivoRo.BusinessLayer.Lute
             {
                 List<string> _To = new List<string>();
                 _To.Add(_emailTo);
-                string subject = string.Empty; string strBody = string.Empty; string strBodyAdmin = string.Empty; string Subscribe_emailContent = string.Empty;
+                string subject = string.Empty; string strBody = string.Empty; string strBodyAdmin = string.Empty; string subjectAdmin = string.Empty;
                 DataSet dsEmailDesigns = new DataSet();
                 dsEmailDesigns.ReadXml(ConfigurationSettings.AppSettings["EmailContentFilePath"].ToString());
                 for (int i = 0; i < dsEmailDesigns.Tables["EmailContent"].Rows.Count; i++)
@@ -159,7 +159,7 @@ namespace PrivoRo.BusinessLayer.Lute
                     }
                     if (dsEmailDesigns.Tables["EmailContent"].Rows[i]["EmailId"].ToString() == "7")
                     {
-                        Subscribe_emailContent = dsEmailDesigns.Tables["EmailContent"].Rows[i]["EmailSubject"].ToString();
+                        subjectAdmin = dsEmailDesigns.Tables["EmailContent"].Rows[i]["EmailSubject"].ToString();
                         strBodyAdmin = dsEmailDesigns.Tables["EmailContent"].Rows[i]["EmailBody"].ToString();
                         break;
                     }
@@ -168,16 +168,16 @@ namespace PrivoRo.BusinessLayer.Lute
                 strBodyAdmin = strBodyAdmin.Replace("--username--", FullName);
                 strBodyAdmin = strBodyAdmin.Replace("--WalletTitle--", WalletTitle);
                 strBodyAdmin = strBodyAdmin.Replace("--Description--", Description);
-                EmailSender _Obj = new EmailSender();
-                _Obj.SendMailMessage(_To, null, null, subject, strBody);
+                EmailSender _EmailSender = new EmailSender();
+                _EmailSender.SendMailMessage(_To, null, null, subject, strBody);
                 List<string> _ToAdmin = new List<string>();
                 _ToAdmin.Add("info@mail.example");
                 _ToAdmin.Add("admin@mail.example");
-                return _Obj.SendMailMessage(_ToAdmin, null, null, Subscribe_emailContent, strBodyAdmin);
+                return _EmailSender.SendMailMessage(_ToAdmin, null, null, subjectAdmin, strBodyAdmin);
             }
             catch (Exception ex)
             {
-                logger.Error<Exception>(ex);
+                logger.Error(ex);
             }
             return false;
         }
