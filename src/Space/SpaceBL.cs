@@ -598,7 +598,7 @@ namespace PrivoRo.BusinessLayer.Space
 
             foreach (var rent in _Request.RentDetail)
             {
-                rent.Rent = (float)rent.Price.Amount;
+                rent.Rent = rent.Price.Amount;
                 rent.CurrencyId = (int)rent.Price.Currency;
             }
 
@@ -635,7 +635,7 @@ namespace PrivoRo.BusinessLayer.Space
 
             foreach (var rent in _Request.RentDetail)
             {
-                rent.Rent = (float)rent.Price.Amount;
+                rent.Rent = rent.Price.Amount;
                 rent.CurrencyId = (int)rent.Price.Currency;
             }
 

@@ -650,7 +650,7 @@ namespace PrivoRo.BusinessLayer.User
                 return _ReturnResponse;
             }
 
-            return _ReturnResponse = _UserDAL.GetOtherUserProfile(_Request, UserId);
+            return _UserDAL.GetOtherUserProfile(_Request, UserId);
         }
         public CommonServiceResponse<long> CreateEmailIdWithVerificationCode(UserEmailIdViewModel _Request, long UserId, string IPAddress)
         {
