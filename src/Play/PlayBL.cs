@@ -140,18 +140,18 @@ namespace PrivoRo.BusinessLayer.Play
                     return _Response;
                 }
                 // The data layer sets this through ref. It stays 0 when nobody should be notified.
-                long toBeMakeToUserId = 0;
-                // The data layer must fill toBeMakeToUserId before it returns, because the
+                long OwnerUserId = 0;
+                // The data layer must fill OwnerUserId before it returns, because the
                 // notification check comes right after this call.
-                _Response = _PlayDAL.AddUserInterest(_Request, UserId, ref toBeMakeToUserId);
+                _Response = _PlayDAL.AddUserInterest(_Request, UserId, ref OwnerUserId);
 
                 // Only a positive id sends a push. A 0 or negative value skips the notification,
                 // but the response keeps its result.
-                if (toBeMakeToUserId > 0)
+                if (OwnerUserId > 0)
                 {
                     // This runs after the data layer has returned. A failed send is logged by
                     // SendNotification and leaves the response as it is.
-                    Utilities.PushNotification.MobileNotification.SendNotification(toBeMakeToUserId, (int)NotificationType.Performance_Interest_Added);
+                    Utilities.PushNotification.MobileNotification.SendNotification(OwnerUserId, (int)NotificationType.Performance_Interest_Added);
                 }
             }
             catch (Exception ex)

@@ -729,11 +729,11 @@ namespace PrivoRo.BusinessLayer.Record
                 }
                 // Filled by the DAL through ref. A value of 0 means no push is sent. A push
                 // failure leaves the DAL's result as it is, as in CreateTestimonial.
-                Int64 getProducerUserId = 0;
-                _Result = _RecordDAL.ShareMediaWithMember(_Request, UserId, IPAddress, ref getProducerUserId);
-                if (getProducerUserId > 0)
+                Int64 SharedWithUserId = 0;
+                _Result = _RecordDAL.ShareMediaWithMember(_Request, UserId, IPAddress, ref SharedWithUserId);
+                if (SharedWithUserId > 0)
                 {
-                    MobileNotification.SendNotification(getProducerUserId, (int)PushNotificationEnums.Upload_Track_Now_Available);
+                    MobileNotification.SendNotification(SharedWithUserId, (int)PushNotificationEnums.Upload_Track_Now_Available);
                 }
             }
             catch (Exception ex)

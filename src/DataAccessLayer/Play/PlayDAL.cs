@@ -34,9 +34,9 @@ namespace PrivoRo.DataAccessLayer.Play
 
         /// <summary>
         /// Stores (or changes) the caller's interest in a performance they see; Result_value is the interest id and
-        /// toBeMakeToUserId the performance's owner (left 0 when refused).
+        /// OwnerUserId the performance's owner (left 0 when refused).
         /// </summary>
-        public CommonServiceResponse<long> AddUserInterest(PerformanceInterestViewModel _Request, long UserId, ref long toBeMakeToUserId)
+        public CommonServiceResponse<long> AddUserInterest(PerformanceInterestViewModel _Request, long UserId, ref long OwnerUserId)
         {
             long _OwnerId = DbHelper.Scalar<long>("SELECT p.UserId FROM Performance p WHERE p.PlayId = @p1 AND " + VisibleToP0, UserId, _Request.PlayId);
             if (_OwnerId == 0)
@@ -46,7 +46,7 @@ namespace PrivoRo.DataAccessLayer.Play
             long _InterestId = DbHelper.Scalar<long>("INSERT INTO PerformanceInterest (PlayId, UserId, InterestType, CreatedOn) VALUES (@p0, @p1, @p2, @p3) "
                 + "ON CONFLICT (PlayId, UserId) DO UPDATE SET InterestType = excluded.InterestType RETURNING InterestId",
                 _Request.PlayId, UserId, _Request.InterestType, DbHelper.Now());
-            toBeMakeToUserId = _OwnerId;
+            OwnerUserId = _OwnerId;
             return DbHelper.Success(_InterestId);
         }
 

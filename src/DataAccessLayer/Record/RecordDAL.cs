@@ -220,10 +220,10 @@ namespace PrivoRo.DataAccessLayer.Record
         }
 
         /// <summary>
-        /// Shares the caller's media with members of band BandId, of which the caller is one too; getProducerUserId is
+        /// Shares the caller's media with members of band BandId, of which the caller is one too; SharedWithUserId is
         /// the first member it is newly shared with.
         /// </summary>
-        public CommonServiceResponse<bool> ShareMediaWithMember(MultipleSharedMediaRequestViewModel _Request, long UserId, string IPAddress, ref long getProducerUserId)
+        public CommonServiceResponse<bool> ShareMediaWithMember(MultipleSharedMediaRequestViewModel _Request, long UserId, string IPAddress, ref long SharedWithUserId)
         {
             if (MediaOwner(_Request.MediaId, _Request.MediaType) != UserId)
             {
@@ -237,9 +237,9 @@ namespace PrivoRo.DataAccessLayer.Record
             foreach (long _MemberId in _Request.ShareWithId)
             {
                 if (DbHelper.Execute("INSERT INTO MediaShare (MediaId, MediaType, ShareWithId, BandId, UserId, IPAddress, CreatedOn) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6) "
-                    + "ON CONFLICT DO NOTHING", _Request.MediaId, _Request.MediaType, _MemberId, _Request.BandId, UserId, IPAddress, DbHelper.Now()) > 0 && getProducerUserId == 0)
+                    + "ON CONFLICT DO NOTHING", _Request.MediaId, _Request.MediaType, _MemberId, _Request.BandId, UserId, IPAddress, DbHelper.Now()) > 0 && SharedWithUserId == 0)
                 {
-                    getProducerUserId = _MemberId;
+                    SharedWithUserId = _MemberId;
                 }
             }
             return DbHelper.Success(true);
