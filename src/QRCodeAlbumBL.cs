@@ -34,8 +34,8 @@ namespace PrivoRo.BusinessLayer
             {
                 if (string.IsNullOrEmpty(_Request))
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = "Album code can not be blank." };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Album code can not be blank." };
                     return _Response;
                 }
                 // The data layer's response replaces the local one, so its Result and error pass
@@ -45,8 +45,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in logout." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in logout." };
             }
             return _Response;
         }
@@ -61,8 +61,8 @@ namespace PrivoRo.BusinessLayer
             {
                 if (string.IsNullOrEmpty(_Request))
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = "Album key can not be blank." };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Album key can not be blank." };
                     return _Response;
                 }
                 _Response = _QRCodeAlbumDAL.GetAlbumDetail_HashKey(_Request);
@@ -70,8 +70,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in logout." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in logout." };
             }
             return _Response;
         }
@@ -91,8 +91,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in logout." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in logout." };
             }
             return _Response;
         }
@@ -107,8 +107,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in logout." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in logout." };
             }
             return _Response;
         }
@@ -127,8 +127,8 @@ namespace PrivoRo.BusinessLayer
                 string ValidateResult = ValidateAddAlbumToFavoriteList(_Request);
                 if (ValidateResult != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = ValidateResult };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidateResult };
                     return _Response;
                 }
                 _Response = _QRCodeAlbumDAL.AddAlbumToFavouriteList(_Request, UserId, IPAddress);
@@ -136,8 +136,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in adding album to favorite list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding album to favorite list." };
             }
             return _Response;
         }
@@ -153,8 +153,8 @@ namespace PrivoRo.BusinessLayer
                 string ValidateResult = ValidateRemoveAlbumFromFavoriteList(_Request);
                 if (ValidateResult != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = ValidateResult };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidateResult };
                     return _Response;
                 }
                 logger.Info(_Request.ModuleId);
@@ -163,8 +163,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in removing album from favorite list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in removing album from favorite list." };
             }
             return _Response;
         }
@@ -214,8 +214,8 @@ namespace PrivoRo.BusinessLayer
             {
                 if (string.IsNullOrEmpty(_NFCID))
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = "NFC ID can not be blank." };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "NFC ID can not be blank." };
                     return _Response;
                 }
                 _Response = _QRCodeAlbumDAL.SaveSongCardUID(_NFCID);
@@ -223,8 +223,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in adding NFC ID Detail." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding NFC ID Detail." };
             }
             return _Response;
         }
@@ -243,8 +243,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting album details." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting album details." };
             }
             return _Response;
         }
@@ -263,22 +263,22 @@ namespace PrivoRo.BusinessLayer
                 // error 101.
                 if (string.IsNullOrEmpty(_Request.NFCUID))
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = "NFC ID can not be blank." };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "NFC ID can not be blank." };
                     return _Response;
                 }
                 if (string.IsNullOrEmpty(_Request.LinkHashKey))
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = "Hash Key can not be blank." };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Hash Key can not be blank." };
                     return _Response;
                 }
                 // Album IDs of zero or below are rejected. Convert.ToInt32 throws on a value
                 // outside the Int32 range, which ends up as error 101.
                 if (Convert.ToInt32(_Request.AlbumId) <= 0)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = "Album Id can not be blank." };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Album Id can not be blank." };
                     return _Response;
                 }
                 _Response = _QRCodeAlbumDAL.SaveNFCAlbumLinkDetail(_Request.NFCUID,_Request.AlbumId,_Request.LinkHashKey);
@@ -286,8 +286,8 @@ namespace PrivoRo.BusinessLayer
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in adding NFC ID Detail." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding NFC ID Detail." };
             }
             return _Response;
         }

@@ -29,8 +29,8 @@ namespace PrivoRo.BusinessLayer.BandBox
             {
                 return new CommonServiceResponse<List<RoomViewModel>>
                 {
-                    Result = 0,
-                    Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = "Building id can not blank." }
+                    Result = (int)ServiceResult.Failure,
+                    Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Building id can not blank." }
                 };
             }
             return _BuildingDAL.BuildingRoomList(BuildingId, UserId);
@@ -43,14 +43,14 @@ namespace PrivoRo.BusinessLayer.BandBox
             CommonServiceResponse<BuildingViewModel> objResponse = new CommonServiceResponse<BuildingViewModel>();
             if (BuildingId == 0)
             {
-                objResponse.Result = 0;
-                objResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = "Building id can not blank." };
+                objResponse.Result = (int)ServiceResult.Failure;
+                objResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Building id can not blank." };
                 return objResponse;
             }
             // This replaces the response created above, so everything returned from here on comes
             // from the data layer.
             objResponse = _BuildingDAL.BuildingDetail(BuildingId);
-            if (objResponse.Result == 1)
+            if (objResponse.Result == (int)ServiceResult.Success)
             {
                 // The links are set only when the data layer reports Result 1, so a failed or
                 // empty lookup returns its error without touching Result_value, which may then be

@@ -41,7 +41,7 @@ namespace PrivoRo.BusinessLayer.Beats
             RedeemBeatMaster = _BeatsDAL.GetRedeemBeatMasterDetails();
             EarnBeatMaster = _BeatsDAL.GetEarnBeatMasterDetails();
 
-            oResponse.Result = 1;
+            oResponse.Result = (int)ServiceResult.Success;
             oResponse.Result_value = new BeatsAndNotificationViewModel();
             oResponse.Result_value.BeatsDetail = new BeatsViewModel();
             // Only the two beat totals are copied into a fresh view model; other fields of the
@@ -91,8 +91,8 @@ namespace PrivoRo.BusinessLayer.Beats
                 string ValidationResult = ValidateGetUserNotificationList(_Request);
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 oResponse = _BeatsDAL.GetUserNotificationList(_Request, UserId);
@@ -100,8 +100,8 @@ namespace PrivoRo.BusinessLayer.Beats
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting notification list." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting notification list." };
             }
             return oResponse;
         }
@@ -121,8 +121,8 @@ namespace PrivoRo.BusinessLayer.Beats
                 string ValidationResult = ValidateRedeemBeats(_Request);
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 string UserIds = string.Empty;
@@ -145,8 +145,8 @@ namespace PrivoRo.BusinessLayer.Beats
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error occurred." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error occurred." };
             }
             return oResponse;
         }
@@ -163,8 +163,8 @@ namespace PrivoRo.BusinessLayer.Beats
                 string ValidationResult = ValidatePayBeats(_Request);
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 long UserId_ToSendNotification = 0;
@@ -178,8 +178,8 @@ namespace PrivoRo.BusinessLayer.Beats
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error occurred." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error occurred." };
             }
             return oResponse;
         }
@@ -199,8 +199,8 @@ namespace PrivoRo.BusinessLayer.Beats
                 string ValidationResult = ValidateGetBeatPassbookDetail(_Request);
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 oResponse = _BeatsDAL.GetBeatPassbookDetail(_Request, UserId);
@@ -208,8 +208,8 @@ namespace PrivoRo.BusinessLayer.Beats
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error occurred." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error occurred." };
             }
             return oResponse;
         }
@@ -238,8 +238,8 @@ namespace PrivoRo.BusinessLayer.Beats
                 string ValidationResult = ValidateUpdateNotificationMessageSeen(_Request);
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 // Only the notification id is forwarded; the seen update is scoped to the calling
@@ -249,8 +249,8 @@ namespace PrivoRo.BusinessLayer.Beats
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating the notification seen info." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating the notification seen info." };
             }
             return oResponse;
         }

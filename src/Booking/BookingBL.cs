@@ -28,15 +28,15 @@ namespace PrivoRo.BusinessLayer.Booking
             string ValidationResult = ValidateAddBooking(_Request);
             if (ValidationResult != string.Empty)
             {
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                 return oResponse;
             }
 
             oResponse = _BookingDAL.AddBooking(_Request, UserId);
             // Only a successful booking turns Result_value into a payment link; on failure the
             // data layer's value is returned unchanged.
-            if (oResponse.Result == 1)
+            if (oResponse.Result == (int)ServiceResult.Success)
             {
                 // The token appended to the link encrypts the booking result value and the user id
                 // joined by an underscore, e.g. "57_1203" for value 57 and user 1203.
@@ -54,8 +54,8 @@ namespace PrivoRo.BusinessLayer.Booking
             string ValidationResult = ValidateJoinWaitingList(_Request);
             if (ValidationResult != string.Empty)
             {
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                 return oResponse;
             }
 
@@ -63,7 +63,7 @@ namespace PrivoRo.BusinessLayer.Booking
             oResponse = _BookingDAL.JoinWaitingList(_Request, UserId, out _emailTo, out FullName, out BandBox);
             // The confirmation e-mail is sent only on success. Its outcome is ignored, so a mail
             // failure does not change the response.
-            if (oResponse.Result == 1)
+            if (oResponse.Result == (int)ServiceResult.Success)
             {
                 SendJoinWaitingListNotification_ToRequestor(_emailTo, FullName, BandBox, _Request.Description);
             }
@@ -83,8 +83,8 @@ namespace PrivoRo.BusinessLayer.Booking
             {
                 return new CommonServiceResponse<List<Models.BandBox.MyRoomViewModel>>()
                 {
-                    Result = 0,
-                    Error_value = new Models.Common.CommonCustomError() { ErrorCode = 102, ErrorText = "Building id can not blank." }
+                    Result = (int)ServiceResult.Failure,
+                    Error_value = new Models.Common.CommonCustomError() { ErrorCode = (int)ServiceResult.Validation, ErrorText = "Building id can not blank." }
                 };
             }
             return _BookingDAL.MyBookingList(BuildingId, UserId);

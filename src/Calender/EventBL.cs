@@ -37,8 +37,8 @@ namespace PrivoRo.BusinessLayer.Calender
                 // message returned to the caller.
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 // The data layer's response replaces the one built here, so its Result and
@@ -48,8 +48,8 @@ namespace PrivoRo.BusinessLayer.Calender
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error occurred in getting list." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error occurred in getting list." };
             }
             return oResponse;
         }
@@ -71,8 +71,8 @@ namespace PrivoRo.BusinessLayer.Calender
                 string ValidationResult = ValidateDeclineEventRequest(_Request);
                 if (ValidationResult != string.Empty)
                 {
-                    oResponse.Result = 0;
-                    oResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationResult };
+                    oResponse.Result = (int)ServiceResult.Failure;
+                    oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationResult };
                     return oResponse;
                 }
                 // The event id produced by the data layer is not used after the call.
@@ -82,8 +82,8 @@ namespace PrivoRo.BusinessLayer.Calender
             catch (Exception ex)
             {
                 logger.Error(ex);
-                oResponse.Result = 0;
-                oResponse.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error occurred in decline the event." };
+                oResponse.Result = (int)ServiceResult.Failure;
+                oResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error occurred in decline the event." };
             }
             return oResponse;
         }

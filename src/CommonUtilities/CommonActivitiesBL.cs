@@ -48,8 +48,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateUpdatePublishUnPublishDetail(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -62,8 +62,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 // Exceptions from validation or from the data layer are logged and turned into
                 // code 101. They never reach the caller.
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating publish info." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating publish info." };
             }
 
             return _response;
@@ -89,8 +89,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateDeleteModuleDetail(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -99,10 +99,10 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
+                _response.Result = (int)ServiceResult.Failure;
                 // Deletion failures report the same text as publish failures. Callers can tell the
                 // operations apart only by which method they called.
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating publish info." };
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating publish info." };
             }
 
             return _response;

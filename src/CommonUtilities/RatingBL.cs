@@ -45,8 +45,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateAddModuleRating(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -57,8 +57,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in adding the rating." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding the rating." };
             }
 
             return _response;
@@ -81,8 +81,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateUpdateModuleRating(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -91,8 +91,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating the rating." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating the rating." };
             }
 
             return _response;
@@ -115,8 +115,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateDeleteModuleRating(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -125,8 +125,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in deleting the rating." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in deleting the rating." };
             }
 
             return _response;
@@ -152,8 +152,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateGetModuleRatingList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -162,8 +162,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting the rating list." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting the rating list." };
             }
 
             return _response;

@@ -43,8 +43,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateAddSounCloudTrackList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -55,8 +55,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in adding sound cloud track list." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding sound cloud track list." };
             }
 
             return _response;
@@ -80,8 +80,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateUpdateSoundCloudTrackList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -90,8 +90,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating sound cloud track list." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating sound cloud track list." };
             }
 
             return _response;
@@ -117,8 +117,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateGetModuleSoundCloudTrackList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -127,8 +127,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
 
             return _response;
@@ -156,8 +156,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateAddYouTubeVideoList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -166,8 +166,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in adding youtube video list." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding youtube video list." };
             }
 
             return _response;
@@ -191,8 +191,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateUpdateYouTubeVideoList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -201,8 +201,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating youtube video list." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating youtube video list." };
             }
 
             return _response;
@@ -226,8 +226,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateGetModuleYouTubeVideoList(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -236,8 +236,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
 
             return _response;
@@ -274,8 +274,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateGetAllSoundCloudTrackList_RedeemBeat(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -284,8 +284,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
 
             return _response;
@@ -316,8 +316,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
                 string opResult = ValidateGetAllTubeVideoList_RedeemBeat(_Request);
                 if (opResult != string.Empty)
                 {
-                    _response.Result = 0;
-                    _response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = opResult };
+                    _response.Result = (int)ServiceResult.Failure;
+                    _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = opResult };
                     return _response;
                 }
 
@@ -326,8 +326,8 @@ namespace PrivoRo.BusinessLayer.CommonUtilities
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _response.Result = 0;
-                _response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _response.Result = (int)ServiceResult.Failure;
+                _response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
 
             return _response;

@@ -51,7 +51,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -69,7 +69,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting details."
                 };
             }
@@ -98,7 +98,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -112,7 +112,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -141,7 +141,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -155,7 +155,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -184,7 +184,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -198,7 +198,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting details."
                 };
             }
@@ -227,7 +227,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -241,7 +241,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting list."
                 };
             }
@@ -270,7 +270,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -284,7 +284,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting list."
                 };
             }
@@ -313,7 +313,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -327,7 +327,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -359,7 +359,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -374,7 +374,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in create topic."
                 };
             }
@@ -403,7 +403,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -417,7 +417,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in update topic."
                 };
             }
@@ -446,7 +446,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -462,7 +462,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in delete topic."
                 };
             }
@@ -491,7 +491,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -506,7 +506,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in updating topic publish detail."
                 };
             }
@@ -535,7 +535,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -562,7 +562,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in adding comment."
                 };
             }
@@ -591,7 +591,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -606,7 +606,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in delete comment."
                 };
             }
@@ -635,7 +635,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -649,7 +649,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -678,7 +678,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -692,7 +692,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -724,7 +724,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                     _Response.Result = (int)ResultsStatus.CustomError;
                     _Response.Error_value = new CommonCustomError()
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationMessage
                     };
                     return _Response;
@@ -738,7 +738,7 @@ namespace PrivoRo.BusinessLayer.Discuss
                 _Response.Result = (int)ResultsStatus.CustomError;
                 _Response.Error_value = new CommonCustomError()
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }

@@ -45,10 +45,10 @@ namespace PrivoRo.BusinessLayer.OffenceData
             string ValidationText = ValidateReportData(_Request);
             if (ValidationText != String.Empty)
             {
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 102,
+                    ErrorCode = (int)ServiceResult.Validation,
                     ErrorText = ValidationText
                 };
                 return _Response;

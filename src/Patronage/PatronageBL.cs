@@ -71,10 +71,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             {
                 return new CommonServiceResponse<bool>
                 {
-                    Result = 0,
+                    Result = (int)ServiceResult.Failure,
                     Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     }
                 };
@@ -98,10 +98,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             {
                 return new CommonServiceResponse<int>
                 {
-                    Result = 0,
+                    Result = (int)ServiceResult.Failure,
                     Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     }
                 };
@@ -150,10 +150,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateArtistProfileFeaturesSettings(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -167,10 +167,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 // Any exception from validation or data access is logged and turned into a code
                 // 101 response rather than propagated.
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in updating lesson publish detail."
                 };
             }
@@ -192,10 +192,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateArtistFollowUnFollow(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -206,7 +206,7 @@ namespace PrivoRo.BusinessLayer.Patronage
                 // Only after a successful follow or unfollow (Result 1) is the profile reloaded,
                 // so the caller gets the updated follow state. Otherwise the data layer's result
                 // and error are returned.
-                if (_DALResponse.Result == 1)
+                if (_DALResponse.Result == (int)ServiceResult.Success)
                 {
                     ModuleIdRequestModel _ModuleRequest = new ModuleIdRequestModel();
                     // The followed artist's profile id is reused as the module id for the detail
@@ -224,10 +224,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in updating lesson publish detail."
                 };
             }
@@ -251,10 +251,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateCreateMessageWindow(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -265,10 +265,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in creating message window."
                 };
             }
@@ -291,10 +291,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateGetUserMessageWindowList(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -305,10 +305,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting list."
                 };
             }
@@ -348,10 +348,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateCreateEditDonationDetail(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -363,10 +363,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in updating lesson publish detail."
                 };
             }
@@ -389,10 +389,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateDeleteDonationPlanDetail(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -404,10 +404,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in deleting donation detail."
                 };
             }
@@ -429,10 +429,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateGetFindArtistList(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -443,10 +443,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -468,10 +468,10 @@ namespace PrivoRo.BusinessLayer.Patronage
                 string ValidationText = ValidateGetMyArtistList(_Request);
                 if (ValidationText != String.Empty)
                 {
-                    _Response.Result = 0;
+                    _Response.Result = (int)ServiceResult.Failure;
                     _Response.Error_value = new CommonCustomError
                     {
-                        ErrorCode = 102,
+                        ErrorCode = (int)ServiceResult.Validation,
                         ErrorText = ValidationText
                     };
                     return _Response;
@@ -482,10 +482,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ServiceResult.Exception,
                     ErrorText = "Error in getting the list."
                 };
             }
@@ -535,10 +535,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             string ValidationText = ValidateAddDonationSubscription(_Request);
             if (ValidationText != String.Empty)
             {
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 102,
+                    ErrorCode = (int)ServiceResult.Validation,
                     ErrorText = ValidationText
                 };
                 return _Response;
@@ -547,7 +547,7 @@ namespace PrivoRo.BusinessLayer.Patronage
             _Response = _PatronageDAL.AddDonationSubscription(_Request, UserId);
             // The payment link is built only on success; on failure Result_value keeps whatever
             // data access returned.
-            if (_Response.Result == 1)
+            if (_Response.Result == (int)ServiceResult.Success)
             {
                 /* The format shared with the payment site is <booking code>_<userid> */
                 _Response.Result_value = "https://payment.portal.example/PaymentGateway/Index/"
@@ -570,10 +570,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             string ValidationText = ValidateSendBandMemberConnectRequest(_Request);
             if (ValidationText != String.Empty)
             {
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 102,
+                    ErrorCode = (int)ServiceResult.Validation,
                     ErrorText = ValidationText
                 };
                 return _Response;
@@ -581,7 +581,7 @@ namespace PrivoRo.BusinessLayer.Patronage
             CommonServiceResponse<bool> _DALResponse = new CommonServiceResponse<bool>();
             // There is no try/catch in this method, so a data access exception reaches the caller.
             _DALResponse = _PatronageDAL.SendBandMemberConnectRequest(_Request, UserId);
-            if (_DALResponse.Result == 1)
+            if (_DALResponse.Result == (int)ServiceResult.Success)
             {
                 ModuleIdRequestModel _ModuleRequest = new ModuleIdRequestModel();
                 _ModuleRequest.ModuleId = _Request.ArtistId;
@@ -593,10 +593,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             {
                 // Any non-success DAL result is replaced by a generic code 101, and the DAL's own
                 // error is discarded.
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ErrorCode.SystemGeneralError,
                     ErrorText = "Error in saving details."
                 };
             }
@@ -618,17 +618,17 @@ namespace PrivoRo.BusinessLayer.Patronage
             string ValidationText = ValidateSendResponseToMemberConnectRequest(_Request);
             if (ValidationText != String.Empty)
             {
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 102,
+                    ErrorCode = (int)ServiceResult.Validation,
                     ErrorText = ValidationText
                 };
                 return _Response;
             }
             CommonServiceResponse<bool> _DALResponse = new CommonServiceResponse<bool>();
             _DALResponse = _PatronageDAL.SendResponseToMemberConnectRequest(_Request, UserId);
-            if (_DALResponse.Result == 1)
+            if (_DALResponse.Result == (int)ServiceResult.Success)
             {
                 ModuleIdRequestModel _ModuleRequest = new ModuleIdRequestModel();
                 _ModuleRequest.ModuleId = _Request.ArtistId;
@@ -637,10 +637,10 @@ namespace PrivoRo.BusinessLayer.Patronage
             }
             else
             {
-                _Response.Result = 0;
+                _Response.Result = (int)ServiceResult.Failure;
                 _Response.Error_value = new CommonCustomError
                 {
-                    ErrorCode = 101,
+                    ErrorCode = (int)ErrorCode.SystemGeneralError,
                     ErrorText = "Error in saving details."
                 };
             }

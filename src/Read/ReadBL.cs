@@ -34,8 +34,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetArticleList(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -44,8 +44,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article list." };
             }
             return _Response;
         }
@@ -59,8 +59,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetArticleDetail(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -69,8 +69,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article detail." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article detail." };
             }
             return _Response;
         }
@@ -84,8 +84,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetArticleListBySearch(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -94,8 +94,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in search articles." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in search articles." };
             }
             return _Response;
         }
@@ -109,8 +109,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetLastVisitArticleDetail(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -119,8 +119,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article detail." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article detail." };
             }
             return _Response;
         }
@@ -134,8 +134,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetUserArticleList(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -144,8 +144,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article list." };
             }
             return _Response;
         }
@@ -158,8 +158,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateAddNewArticle(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -168,8 +168,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in saving the article." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in saving the article." };
             }
             return _Response;
         }
@@ -183,8 +183,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetManageArticleDetail(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -193,8 +193,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article detail." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article detail." };
             }
             return _Response;
         }
@@ -208,8 +208,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateUpdateArticleDetail(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -218,8 +218,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating the article." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating the article." };
             }
             return _Response;
         }
@@ -233,8 +233,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateDeleteArticle(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -243,8 +243,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in deleting the article." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in deleting the article." };
             }
             return _Response;
         }
@@ -258,8 +258,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateMakeArticlePublishUnPublish(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -268,8 +268,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating publish detail." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating publish detail." };
             }
             return _Response;
         }
@@ -282,8 +282,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetUserFavoriteArticleList(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -292,8 +292,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article list." };
             }
             return _Response;
         }
@@ -306,8 +306,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetSearchFavoriteArticleList(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -316,8 +316,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article list." };
             }
             return _Response;
         }
@@ -330,8 +330,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateAddArticleInFavoriteList(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -340,8 +340,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in adding article to favorite list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding article to favorite list." };
             }
             return _Response;
         }
@@ -355,8 +355,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateRemoveArticleFromFavoriteList(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -365,8 +365,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in removing article from favorite list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in removing article from favorite list." };
             }
             return _Response;
         }
@@ -379,8 +379,8 @@ namespace PrivoRo.BusinessLayer.Read
                 string ValidationMessage = ValidateGetUserArticleList_RedeemBeat(_Request);
                 if (ValidationMessage != string.Empty)
                 {
-                    _Response.Result = 0;
-                    _Response.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = ValidationMessage };
+                    _Response.Result = (int)ServiceResult.Failure;
+                    _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = ValidationMessage };
                     return _Response;
                 }
 
@@ -403,8 +403,8 @@ namespace PrivoRo.BusinessLayer.Read
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Response.Result = 0;
-                _Response.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting article list." };
+                _Response.Result = (int)ServiceResult.Failure;
+                _Response.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting article list." };
             }
             return _Response;
         }

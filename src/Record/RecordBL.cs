@@ -46,8 +46,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetLastVisitProducerDetail(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -61,8 +61,8 @@ namespace PrivoRo.BusinessLayer.Record
                 // in the validator, ends here. The caller gets code 101 with a generic text, and
                 // the details go only to the log.
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -83,8 +83,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetFindProducerList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -93,8 +93,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -114,8 +114,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting detail." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting detail." };
             }
             return _Result;
         }
@@ -135,8 +135,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in getting detail." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting detail." };
             }
             return _Result;
         }
@@ -172,8 +172,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateCreateProducerService(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -182,8 +182,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in adding servie." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding servie." };
             }
             return _Result;
         }
@@ -201,8 +201,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateUpdateProducerService(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -211,8 +211,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating service." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating service." };
             }
             return _Result;
         }
@@ -229,8 +229,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateDeleteProducerService(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -239,8 +239,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in deleting service." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in deleting service." };
             }
             return _Result;
         }
@@ -257,8 +257,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateUpdateProducerServicePublishInfo(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -267,8 +267,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in updating service publish detail." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating service publish detail." };
             }
             return _Result;
         }
@@ -286,8 +286,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetFavoriteProducerList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -296,8 +296,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -315,8 +315,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateAddProducerToFavouriteList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -325,8 +325,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in adding producer in favorite list." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding producer in favorite list." };
             }
             return _Result;
         }
@@ -343,8 +343,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateRemoveProducerFromFavouriteList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -353,8 +353,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in removing producer from favorite list." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in removing producer from favorite list." };
             }
             return _Result;
         }
@@ -372,8 +372,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateCreateTestimonial(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
                 // The DAL fills this through ref. It stays 0 when there is no one to notify, and 0
@@ -390,8 +390,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in creating testimonial." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in creating testimonial." };
             }
             return _Result;
         }
@@ -409,8 +409,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetTestimonialNotAttachedToProfile(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -419,8 +419,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -438,8 +438,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetTestimonialAttachedToProfile(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -448,8 +448,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -467,8 +467,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateAttachTestimonialToProfile(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -477,8 +477,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in attach testimonial to profile." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in attach testimonial to profile." };
             }
             return _Result;
         }
@@ -496,8 +496,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateDeleteTestimonial(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -506,8 +506,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in delete testimonial." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in delete testimonial." };
             }
             return _Result;
         }
@@ -525,8 +525,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateDetachTestimonialToProfile(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -535,8 +535,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in detach testimonial from profile." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in detach testimonial from profile." };
             }
             return _Result;
         }
@@ -553,8 +553,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetProducerTestimonialList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -563,8 +563,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -581,8 +581,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetMyMusicSoundCloudTrackList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -591,8 +591,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -609,8 +609,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetMyMusicYouTubeList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -619,8 +619,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -637,8 +637,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetTrackSharedWithMeList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -647,8 +647,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -665,8 +665,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetVideoSharedWithMeList(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -675,8 +675,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -694,8 +694,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetMemberListMediaSharedWith(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -704,8 +704,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -723,8 +723,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateShareMediaWithMember(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
                 // Filled by the DAL through ref. A value of 0 means no push is sent. A push
@@ -739,8 +739,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in sharing media." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in sharing media." };
             }
             return _Result;
         }
@@ -757,8 +757,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateDeleteMemberFromSharing(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -767,8 +767,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in deleting member from sharing media." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in deleting member from sharing media." };
             }
             return _Result;
         }
@@ -803,8 +803,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetSharedMediaDetail(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -813,8 +813,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -831,8 +831,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetSharedMediaDetail(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -841,8 +841,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }
@@ -860,8 +860,8 @@ namespace PrivoRo.BusinessLayer.Record
                 var _ValidateMsg = ValidateGetTestimonialDetail_Notification(_Request);
                 if (_ValidateMsg != string.Empty)
                 {
-                    _Result.Result = 0;
-                    _Result.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = _ValidateMsg };
+                    _Result.Result = (int)ServiceResult.Failure;
+                    _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = _ValidateMsg };
                     return _Result;
                 }
 
@@ -870,8 +870,8 @@ namespace PrivoRo.BusinessLayer.Record
             catch (Exception ex)
             {
                 logger.Error(ex);
-                _Result.Result = 0;
-                _Result.Error_value = new CommonCustomError { ErrorCode = 101, ErrorText = "Error in fetching data." };
+                _Result.Result = (int)ServiceResult.Failure;
+                _Result.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in fetching data." };
             }
             return _Result;
         }

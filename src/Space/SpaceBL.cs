@@ -41,8 +41,8 @@ namespace PrivoRo.BusinessLayer.Space
                               
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -53,8 +53,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space detail." };
             }
 
             return objCommonServiceResponse;
@@ -75,8 +75,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetFindSpaceList(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -86,8 +86,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space list." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space list." };
             }
 
             return objCommonServiceResponse;
@@ -108,8 +108,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetFindSpaceListByFilter(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -119,8 +119,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space list." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space list." };
             }
 
             return objCommonServiceResponse;
@@ -142,8 +142,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateAddSpaceToFavouriteList(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -153,8 +153,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in adding space to favorite list." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding space to favorite list." };
             }
 
             return objCommonServiceResponse;
@@ -176,8 +176,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateRemoveSpaceFromFavouriteList(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -187,8 +187,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in removing space from favorite list." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in removing space from favorite list." };
             }
 
             return objCommonServiceResponse;
@@ -203,8 +203,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetUserSpaceList(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -214,8 +214,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space detail." };
             }
 
             return objCommonServiceResponse;
@@ -229,8 +229,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateAddSpace(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -240,8 +240,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in adding space detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in adding space detail." };
             }
 
             return objCommonServiceResponse;
@@ -256,8 +256,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateUpdateSpace(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -267,8 +267,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in updating space detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating space detail." };
             }
 
             return objCommonServiceResponse;
@@ -283,8 +283,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateDeleteSpace(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -294,8 +294,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in updating space detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating space detail." };
             }
 
             return objCommonServiceResponse;
@@ -316,8 +316,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateMakeSpacePublishUnPublish(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -327,8 +327,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in updating space publish detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in updating space publish detail." };
             }
 
             return objCommonServiceResponse;
@@ -349,8 +349,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetUserSpaceList(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -360,8 +360,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space list." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space list." };
             }
 
             return objCommonServiceResponse;
@@ -382,8 +382,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateScheduleMeetingForSpace(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -399,8 +399,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in schedule meeting." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in schedule meeting." };
             }
 
             return objCommonServiceResponse;
@@ -421,8 +421,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetSuggestedDateTimeForMeeting(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -432,8 +432,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in schedule meeting." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in schedule meeting." };
             }
 
             return objCommonServiceResponse;
@@ -454,8 +454,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetAvailableTimeForSelectedDate(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -465,8 +465,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in schedule meeting." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in schedule meeting." };
             }
 
             return objCommonServiceResponse;
@@ -488,8 +488,8 @@ namespace PrivoRo.BusinessLayer.Space
 
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -499,8 +499,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space detail." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space detail." };
             }
 
             return objCommonServiceResponse;
@@ -521,8 +521,8 @@ namespace PrivoRo.BusinessLayer.Space
                 string returnValue = ValidateGetUserSpaceList_RedeemBeat(_Request);
                 if (returnValue != string.Empty)
                 {
-                    objCommonServiceResponse.Result = 0;
-                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = 102, ErrorText = returnValue };
+                    objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                    objCommonServiceResponse.Error_value = new CommonCustomError { ErrorCode = (int)ServiceResult.Validation, ErrorText = returnValue };
                     return objCommonServiceResponse;
                 }
 
@@ -546,8 +546,8 @@ namespace PrivoRo.BusinessLayer.Space
             {
                 logger.Error(ex);
 
-                objCommonServiceResponse.Result = 0;
-                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = 101, ErrorText = "Error in getting space list." };
+                objCommonServiceResponse.Result = (int)ServiceResult.Failure;
+                objCommonServiceResponse.Error_value = new CommonCustomError() { ErrorCode = (int)ServiceResult.Exception, ErrorText = "Error in getting space list." };
             }
 
             return objCommonServiceResponse;

@@ -39,7 +39,7 @@ namespace PrivoRo.BusinessLayer.User
                 ValidatedData = ValidateUserSignUpData(_UserInformation);
                 if (ValidatedData != string.Empty)
                 {
-                    _ReturnResponse.Result = 0;
+                    _ReturnResponse.Result = (int)ServiceResult.Failure;
                     _ReturnResponse.Error_value = new CommonCustomError()
                     {
                         ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -57,7 +57,7 @@ namespace PrivoRo.BusinessLayer.User
                 {
                     if (_UserInformation.AccountType.Equals(UserAccountType.Email))
                     {
-                        _ReturnResponse.Result = 0;
+                        _ReturnResponse.Result = (int)ServiceResult.Failure;
                         _ReturnResponse.Error_value = new CommonCustomError()
                         {
                             ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -70,7 +70,7 @@ namespace PrivoRo.BusinessLayer.User
                         {
                             AuthenticationToken = GenerateAuthenticationToken();
                             _ReturnResponse = _UserDAL.GetAuthenticationToken(UserId, _UserInformation.AccountType, AuthenticationToken);
-                            if (_ReturnResponse.Result == 1)
+                            if (_ReturnResponse.Result == (int)ServiceResult.Success)
                             {
                                 try
                                 {
@@ -96,9 +96,9 @@ namespace PrivoRo.BusinessLayer.User
                             }
                         }
 
-                        if (!isAlreadyVerifyed || _ReturnResponse.Result == 1)
+                        if (!isAlreadyVerifyed || _ReturnResponse.Result == (int)ServiceResult.Success)
                         {
-                            _ReturnResponse.Result = 1;
+                            _ReturnResponse.Result = (int)ServiceResult.Success;
                             _ReturnResponse.Result_value = new SignUpSignInResult() { AuthenticationToken = AuthenticationToken };
                         }
                     }
@@ -140,7 +140,7 @@ namespace PrivoRo.BusinessLayer.User
 
                             AuthenticationToken = GenerateAuthenticationToken();
                             _ReturnResponse = _UserDAL.GetAuthenticationToken(_UserInformation.UserID, _UserInformation.AccountType, AuthenticationToken);
-                            if (_ReturnResponse.Result == 1)
+                            if (_ReturnResponse.Result == (int)ServiceResult.Success)
                             {
                                 try
                                 {
@@ -171,7 +171,7 @@ namespace PrivoRo.BusinessLayer.User
             catch (Exception _Exe)
             {
                 logger.Error(_Exe);
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InternalServerError,
@@ -197,7 +197,7 @@ namespace PrivoRo.BusinessLayer.User
                 string ValidateData = ValidateSignupVerification(_Request);
                 if (ValidateData != string.Empty)
                 {
-                    _ReturnResponse.Result = 0;
+                    _ReturnResponse.Result = (int)ServiceResult.Failure;
                     _ReturnResponse.Error_value = new CommonCustomError()
                     {
                         ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -214,7 +214,7 @@ namespace PrivoRo.BusinessLayer.User
             catch (Exception _Exe)
             {
                 logger.Error(_Exe);
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InternalServerError,
@@ -234,7 +234,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateData = ValidateResendSignupVerificationToken(_Request);
             if (ValidateData != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -245,7 +245,7 @@ namespace PrivoRo.BusinessLayer.User
 
             if (string.IsNullOrEmpty(_Request.UserName))
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -287,7 +287,7 @@ namespace PrivoRo.BusinessLayer.User
                 string ValidateData = ValidateUserSignInData(_UserInformation);
                 if (ValidateData != string.Empty)
                 {
-                    _ReturnResponse.Result = 0;
+                    _ReturnResponse.Result = (int)ServiceResult.Failure;
                     _ReturnResponse.Error_value = new CommonCustomError()
                     {
                         ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -303,7 +303,7 @@ namespace PrivoRo.BusinessLayer.User
                     {
                         if (!_UserDetail.IsAccountVerified)
                         {
-                            _ReturnResponse.Result = 0;
+                            _ReturnResponse.Result = (int)ServiceResult.Failure;
                             _ReturnResponse.Error_value = new CommonCustomError()
                             {
                                 ErrorCode = (int)ErrorCodes.AccountNotVerified,
@@ -312,7 +312,7 @@ namespace PrivoRo.BusinessLayer.User
                         }
                         else if (_UserDetail.Deleted == 1)
                         {
-                            _ReturnResponse.Result = 0;
+                            _ReturnResponse.Result = (int)ServiceResult.Failure;
                             _ReturnResponse.Error_value = new CommonCustomError()
                             {
                                 ErrorCode = (int)ErrorCodes.AccountDeactivere,
@@ -325,7 +325,7 @@ namespace PrivoRo.BusinessLayer.User
                             {
                                 string _authenticationToken = GenerateAuthenticationToken();
                                 _ReturnResponse = _UserDAL.GetAuthenticationToken(_UserDetail.UserID, _UserInformation.AccountType, _authenticationToken);
-                                if (_ReturnResponse.Result == 1)
+                                if (_ReturnResponse.Result == (int)ServiceResult.Success)
                                 {
                                     try
                                     {
@@ -352,7 +352,7 @@ namespace PrivoRo.BusinessLayer.User
                             }
                             else
                             {
-                                _ReturnResponse.Result = 0;
+                                _ReturnResponse.Result = (int)ServiceResult.Failure;
                                 _ReturnResponse.Error_value = new CommonCustomError()
                                 {
                                     ErrorCode = (int)ErrorCodes.InvalideCredential,
@@ -363,7 +363,7 @@ namespace PrivoRo.BusinessLayer.User
                     }
                     else
                     {
-                        _ReturnResponse.Result = 0;
+                        _ReturnResponse.Result = (int)ServiceResult.Failure;
                         _ReturnResponse.Error_value = new CommonCustomError
                         {
                             ErrorCode = (int)ErrorCodes.InvalideCredential,
@@ -374,7 +374,7 @@ namespace PrivoRo.BusinessLayer.User
                 }
                 else
                 {
-                    _ReturnResponse.Result = 0;
+                    _ReturnResponse.Result = (int)ServiceResult.Failure;
                     _ReturnResponse.Error_value = new CommonCustomError
                     {
                         ErrorCode = (int)ErrorCodes.InternalServerError,
@@ -385,7 +385,7 @@ namespace PrivoRo.BusinessLayer.User
             catch (Exception _Exe)
             {
                 logger.Error(_Exe);
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InternalServerError,
@@ -404,7 +404,7 @@ namespace PrivoRo.BusinessLayer.User
             {
                 if (string.IsNullOrEmpty(AccessToken))
                 {
-                    _ReturnResponse.Result = 0;
+                    _ReturnResponse.Result = (int)ServiceResult.Failure;
                     _ReturnResponse.Error_value = new CommonCustomError()
                     {
                         ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -418,7 +418,7 @@ namespace PrivoRo.BusinessLayer.User
             catch (Exception _Exe)
             {
                 logger.Error(_Exe);
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InternalServerError,
@@ -436,7 +436,7 @@ namespace PrivoRo.BusinessLayer.User
             {
                 if (string.IsNullOrEmpty(AccessToken))
                 {
-                    _ReturnResponse.Result = 0;
+                    _ReturnResponse.Result = (int)ServiceResult.Failure;
                     _ReturnResponse.Error_value = new CommonCustomError()
                     {
                         ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -450,7 +450,7 @@ namespace PrivoRo.BusinessLayer.User
             catch (Exception _Exe)
             {
                 logger.Error(_Exe);
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InternalServerError,
@@ -470,7 +470,7 @@ namespace PrivoRo.BusinessLayer.User
             CommonServiceResponse<long> _ReturnResponse = new CommonServiceResponse<long>();
             if (string.IsNullOrEmpty(AccessToken))
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -488,7 +488,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidatedString = ValidateVerifyUserDetails(_Request);
             if (ValidatedString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -500,7 +500,7 @@ namespace PrivoRo.BusinessLayer.User
             UserBasicInfoViewModel _UserDetail = _UserDAL.VerifyUserDetails(_Request);
             if (_UserDetail.Deleted == 1)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.AccountDeactivere,
@@ -511,7 +511,7 @@ namespace PrivoRo.BusinessLayer.User
 
             if (!_UserDetail.IsAccountVerified)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.AccountNotVerified,
@@ -522,7 +522,7 @@ namespace PrivoRo.BusinessLayer.User
 
             if (_UserDetail.AccountType != UserAccountType.Email)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = 105,
@@ -536,7 +536,7 @@ namespace PrivoRo.BusinessLayer.User
             bool _result = _UserDAL.CreateVerificationToken(_UserDetail.UserID, (int)_UserDetail.AccountType, 2, _verificationToken);
             if (_result)
             {
-                _ReturnResponse.Result = 1;
+                _ReturnResponse.Result = (int)ServiceResult.Success;
                 _ReturnResponse.Result_value = _result;
 
                 if (_UserDetail.AccountType == UserAccountType.Email)//send email notification
@@ -546,7 +546,7 @@ namespace PrivoRo.BusinessLayer.User
             }
             else
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Result_value = _result;
             }
 
@@ -559,7 +559,7 @@ namespace PrivoRo.BusinessLayer.User
             string validateString = ValidateResetPasswordToken(_Request);
             if (validateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -577,7 +577,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateResetPassword(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -597,7 +597,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateChangePassword(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -624,7 +624,7 @@ namespace PrivoRo.BusinessLayer.User
             logger.Info("BL: validate");
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -641,7 +641,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateGetOtherUserProfile(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -658,7 +658,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateCreateEmailIdWithVerificationCode(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -683,7 +683,7 @@ namespace PrivoRo.BusinessLayer.User
             CommonServiceResponse<bool> _ReturnResponse = new CommonServiceResponse<bool>();
             if (string.IsNullOrEmpty(_Request.VerificationToken))
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -703,7 +703,7 @@ namespace PrivoRo.BusinessLayer.User
             catch (Exception _Exe)
             {
                 logger.Error(_Exe);
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -721,7 +721,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateCreatePhoneNumberWithVerificationCode(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -747,7 +747,7 @@ namespace PrivoRo.BusinessLayer.User
             CommonServiceResponse<bool> _ReturnResponse = new CommonServiceResponse<bool>();
             if (string.IsNullOrEmpty(_Token))
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -773,7 +773,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateSetPrimaryContactDetail(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -791,7 +791,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateDeleteContactsDetail(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -809,7 +809,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateResendContactVerification(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -860,7 +860,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateManageLocationRequest(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -879,7 +879,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateManageLocationRequest(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -898,7 +898,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateManageLocationRequest(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -917,7 +917,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateAddUserLocation(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -941,7 +941,7 @@ namespace PrivoRo.BusinessLayer.User
             CommonServiceResponse<bool> _ReturnResponse = new CommonServiceResponse<bool>();
             if (LocationId == 0)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -959,7 +959,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateSearchUser(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -976,7 +976,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateUpdateDeviceInfo(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -993,7 +993,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateGetUserInfoForBeatsExchange(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
@@ -1010,7 +1010,7 @@ namespace PrivoRo.BusinessLayer.User
             string ValidateString = ValidateGetUserInfoForBeatsExchangeByCode(_Request);
             if (ValidateString != string.Empty)
             {
-                _ReturnResponse.Result = 0;
+                _ReturnResponse.Result = (int)ServiceResult.Failure;
                 _ReturnResponse.Error_value = new CommonCustomError()
                 {
                     ErrorCode = (int)ErrorCodes.InvalideRequest,
