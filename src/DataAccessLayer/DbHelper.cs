@@ -1,5 +1,6 @@
 using Microsoft.Data.Sqlite;
 using PrivoRo.Models.Common;
+using PrivoRo.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -117,12 +118,12 @@ namespace PrivoRo.DataAccessLayer
 
         public static CommonServiceResponse<T> Success<T>(T Value)
         {
-            return new CommonServiceResponse<T>() { Result = 1, Result_value = Value };
+            return new CommonServiceResponse<T>() { Result = (int)ServiceResult.Success, Result_value = Value };
         }
 
         public static CommonServiceResponse<T> Refused<T>(string ErrorText)
         {
-            return new CommonServiceResponse<T>() { Result = 0, Error_value = new CommonCustomError() { ErrorCode = 102, ErrorText = ErrorText } };
+            return new CommonServiceResponse<T>() { Result = (int)ServiceResult.Failure, Error_value = new CommonCustomError() { ErrorCode = (int)ErrorCode.LogicalError, ErrorText = ErrorText } };
         }
 
         /// <summary>Success with the value, or refused with the text when there is no value.</summary>

@@ -83,7 +83,7 @@ namespace PrivoRo.DataAccessLayer.Space
             }
             CommonServiceResponse<bool> _Response = DbHelper.Changed(DbHelper.Execute("UPDATE Space SET LocationId = @p2, Title = @p3 WHERE SpaceId = @p0 AND UserId = @p1",
                 _Request.SpaceId, UserId, _Request.LocationId, _Request.Title), "Space not found.");
-            if (_Response.Result == 1)
+            if (_Response.Result == (int)ServiceResult.Success)
             {
                 SaveRentDetail(_Request.SpaceId, _Request.RentDetail);
             }
