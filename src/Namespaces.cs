@@ -1,4 +1,4 @@
-// Namespaces that the business layer's usings name and that hold no type of their own yet.
+// Namespaces that the business layer's usings name and that hold no type of their own.
 namespace PrivoRo.DataAccessLayer.Account { }
 namespace PrivoRo.DataAccessLayer.Admin { }
 namespace PrivoRo.Models.Account.Login { }
