@@ -14,7 +14,7 @@ namespace PrivoRo.Utilities
         /// <summary>True for a date, a time of day, or both.</summary>
         public static bool ValidateDateTime(string Value)
         {
-            return DateTime.TryParse(Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime _Value);
+            return DateTime.TryParse(Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
         }
     }
 }
